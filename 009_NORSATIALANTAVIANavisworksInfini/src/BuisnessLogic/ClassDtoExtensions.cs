@@ -1,0 +1,26 @@
+using Tallenex.LANTAVIA.InfiniBim.ClassifierAPI.DTO;
+using System.Collections.Generic;
+
+namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
+{
+    public static class ClassDtoExtensions
+    {
+        /// <summary>
+        /// Depth-first flattening: each class comes before its descendants. A null array throws.
+        /// </summary>
+        public static List<ClassDto> FlatenList(this ClassDto[] classes)
+        {
+            List<ClassDto> result = new List<ClassDto>();
+            foreach (ClassDto dto in classes)
+            {
+                result.Add(dto);
+                if (dto.Children is not null)
+                {
+                    result.AddRange(FlatenList(dto.Children));
+                }
+            }
+            return result;
+        }
+
+    }
+}

@@ -1,0 +1,41 @@
+using Tallenex.LANTAVIA.AppInfo;
+using Tallenex.LANTAVIA.InfiniBim.ClassifierAPI;
+using Tallenex.LANTAVIA.InfiniBim.ClassifierAPI.DTO;
+
+namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
+{
+    public class LantaviaClassDtoProvider
+    {
+        /// <summary>
+        /// Filled on first call and never cleared, so later calls reuse the same array without
+        /// asking the service again.
+        /// </summary>
+        private ClassDto?[]? _cachedClasseDtos;
+
+        private Api _client { get; set; }
+
+        public LantaviaClassDtoProvider(Api client)
+        {
+            _client = client;
+        }
+        public ClassDto[] Provide()
+        {
+            if (_cachedClasseDtos is not null)
+                return _cachedClasseDtos;
+
+            // The theme decides which pair of arguments the class request uses.
+            if (ApplicationInfo.VendorInfoManager.SelectedTheme == "AGA")
+            {
+                _cachedClasseDtos = _client.GetClasses(5, 44);
+            }
+            else
+            {
+                _cachedClasseDtos = _client.GetClasses(14, 43);
+            }
+            return _cachedClasseDtos;
+        }
+    }
+
+
+
+}
