@@ -1,5 +1,5 @@
 using Tallenex.LANTAVIA.CommonInterfaces.Repositories.Interfaces;
-using Tallenex.LANTAVIA.CommonInterfaces.SerializationClasses;
+using Tallenex.LANTAVIA.Utilities.SerializationUtils;
 using Tallenex.LANTAVIA.CommonInterfaces.Utils;
 using System.Collections.Generic;
 using System.IO;

@@ -1,17 +1,15 @@
 using Tallenex.LANTAVIA.AppInfo;
-using Tallenex.LANTAVIA.CommonInterfaces.Localization;
 using Tallenex.LANTAVIA.CommonInterfaces.Repositories.Interfaces;
-using Tallenex.LANTAVIA.CommonInterfaces.SerializationClasses;
+using Tallenex.LANTAVIA.Utilities.SerializationUtils;
 using Tallenex.LANTAVIA.CommonInterfaces.Utils;
 using Tallenex.LANTAVIA.Utilities;
-using Tallenex.LANTAVIA.Utilities.Extensions;
 using System.Collections.Generic;
 
 namespace Tallenex.LANTAVIA.CommonInterfaces.Repositories
 {
     public enum RepositoryMode
     {
-        Full,
+        ReadWrite,
         Read
     }
 

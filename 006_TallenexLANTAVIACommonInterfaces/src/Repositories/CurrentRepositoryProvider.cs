@@ -1,7 +1,9 @@
 using Tallenex.LANTAVIA.CommonInterfaces.Repositories.Implementations;
 using Tallenex.LANTAVIA.CommonInterfaces.Repositories.Interfaces;
 using Tallenex.LANTAVIA.Utilities;
+using Tallenex.LANTAVIA.Utilities.SerializationUtils;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 

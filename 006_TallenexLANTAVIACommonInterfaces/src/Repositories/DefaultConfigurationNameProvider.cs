@@ -1,4 +1,4 @@
-using Tallenex.LANTAVIA.CommonInterfaces.SerializationClasses;
+using Tallenex.LANTAVIA.Utilities.SerializationUtils;
 using System.IO;
 
 namespace Tallenex.LANTAVIA.CommonInterfaces.Repositories

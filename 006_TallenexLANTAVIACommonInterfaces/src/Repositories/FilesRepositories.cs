@@ -1,13 +1,11 @@
 using Tallenex.LANTAVIA.CommonInterfaces.Repositories.Implementations;
 using Tallenex.LANTAVIA.CommonInterfaces.Repositories.Interfaces;
-using Tallenex.LANTAVIA.CommonInterfaces.SerializationClasses;
+using Tallenex.LANTAVIA.Utilities.SerializationUtils;
 using Tallenex.LANTAVIA.CommonInterfaces.Utils;
 using System.Xml.Serialization;
-using Tallenex.LANTAVIA.CommonInterfaces.Localization;
 using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implemantations;
 using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Interfaces;
 using Tallenex.Repository.Repositories.Implementations;
-using Tallenex.LANTAVIA.Utilities.Extensions;
 using Tallenex.LANTAVIA.CommonInterfaces.BaseClasses;
 
 namespace Tallenex.LANTAVIA.CommonInterfaces.Repositories

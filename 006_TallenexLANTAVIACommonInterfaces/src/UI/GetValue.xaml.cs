@@ -63,7 +63,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.UI
             // returns the untrimmed text.
             if (!CollectionUtils.IsNullOrEmptyIList(_reservedNames) && _reservedNames.Any(x => x == tbValue.Text.Trim()))
             {
-                MessageBox.Show(Localization.GetString("messageEnterUniqueName"), Title, MessageBoxButton.OK, MessageBoxImage.Warning);
+                MessageBox.Show(Mui.Localization.GetString("messageEnterUniqueName"), Title, MessageBoxButton.OK, MessageBoxImage.Warning);
                 e.Handled = false;
                 return;
             }

@@ -1,5 +1,6 @@
 using Tallenex.LANTAVIA.AppInfo.ApplicationInfo;
 using Tallenex.LANTAVIA.Utilities;
+using Tallenex.LANTAVIA.Utilities.SerializationUtils;
 using System;
 using System.IO;
 

@@ -21,7 +21,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.Utils
             bool result = IsValidFileName(fileName);
             // Non-short-circuit &; the dialog lists every invalid character separated by commas.
             if (!result & showDialog)
-                System.Windows.MessageBox.Show(string.Format(Localization.GetString("globalMessageFileNameIsNotValid")
+                System.Windows.MessageBox.Show(string.Format(Mui.Localization.GetString("globalMessageFileNameIsNotValid")
                                                                                     , Path.GetInvalidFileNameChars().Aggregate("", (x, y) => x + ", " + y)));
             return result;
         }
@@ -57,7 +57,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.Utils
         public static void ShowInvalidFilesMassage(List<string> invalidFileNames)
         {
             // Expects at least one entry; an empty list makes invalidFileNames[0] throw.
-            MessageBox.Show(string.Format(Localization.GetString("globalMessageFileNamesAreInvalid")
+            MessageBox.Show(string.Format(Mui.Localization.GetString("globalMessageFileNamesAreInvalid")
                                           , invalidFileNames.Skip(1).Aggregate("\"" + invalidFileNames[0] + "\"",
                                                                                 (x,y)=> x + ", \"" + y + "\""),
                                           Path.GetInvalidFileNameChars().Aggregate("", (x, y) => x + ", " + y)));

@@ -1,4 +1,3 @@
-using Tallenex.LANTAVIA.CommonInterfaces.Localization;
 using Tallenex.LANTAVIA.CommonInterfaces.Repositories.Interfaces;
 using System.Xml.Serialization;
 

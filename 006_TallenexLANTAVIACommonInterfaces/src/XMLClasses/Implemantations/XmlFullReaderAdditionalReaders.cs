@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using Tallenex.LANTAVIA.CommonInterfaces.SerializationClasses;
+using Tallenex.LANTAVIA.Utilities.SerializationUtils;
 using Tallenex.LANTAVIA.CommonInterfaces.Utils;
 using Tallenex.LANTAVIA.Utilities;
 using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Interfaces;

@@ -4,9 +4,8 @@ using Tallenex.LANTAVIA.CommonInterfaces.Repositories.Implementations;
 using Tallenex.LANTAVIA.CommonInterfaces.Repositories.Interfaces;
 using Tallenex.LANTAVIA.Utilities;
 using Tallenex.LANTAVIA.CommonInterfaces.Utils;
-using Tallenex.LANTAVIA.CommonInterfaces.SerializationClasses;
+using Tallenex.LANTAVIA.Utilities.SerializationUtils;
 using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Interfaces;
-using Tallenex.LANTAVIA.CommonInterfaces.Localization;
 using Tallenex.LANTAVIA.CommonInterfaces.BaseClasses;
 
 

@@ -1,7 +1,7 @@
 using System;
 using System.Web;
 
-namespace Tallenex.LANTAVIA.CommonInterfaces.Utils
+namespace Tallenex.LANTAVIA.Utilities.SerializationUtils
 {
     /// <summary>
     /// Static helpers for file names, letter numbering and HTML decoding.

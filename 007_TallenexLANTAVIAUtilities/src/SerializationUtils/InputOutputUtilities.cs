@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 
-namespace Tallenex.LANTAVIA.CommonInterfaces.Utils
+namespace Tallenex.LANTAVIA.Utilities.SerializationUtils
 {
     /// <summary>
     /// Static helpers around System.IO that swallow every exception, so callers get null, false, an

@@ -1,4 +1,3 @@
-using Tallenex.LANTAVIA.CommonInterfaces.Utils;
 using System;
 using System.Collections;
 using System.Globalization;
@@ -9,7 +8,7 @@ using System.Xml;
 using System.Xml.Serialization;
 
 
-namespace Tallenex.LANTAVIA.CommonInterfaces.SerializationClasses
+namespace Tallenex.LANTAVIA.Utilities.SerializationUtils
 {
 	public class Serializer
 	{
