@@ -8,7 +8,6 @@ namespace Autodesk.Navisworks.Api.Interop.ComApi
 	/// COM interop type; the GUID and DispIds must match the Navisworks COM library.
 	/// </summary>
 	[ComImport]
-	[TypeIdentifier]
 	[Guid("3428DD0A-8627-4D95-A7B9-21F36CFE108F")]
 	public interface InwGUIAttribute : InwBase
 	{

@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 namespace Autodesk.Navisworks.Api.Interop.ComApi
 {
 	[ComImport]
-	[TypeIdentifier]
 	[Guid("AD5C4959-032C-4CE4-9FE6-68C1089A4C07")]
 	public interface InwGUIAttribute2 : InwGUIAttribute
 	{

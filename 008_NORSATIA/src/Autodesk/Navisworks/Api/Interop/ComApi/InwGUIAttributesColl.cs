@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 
 namespace Autodesk.Navisworks.Api.Interop.ComApi
 {
-	[TypeIdentifier]
 	[ComImport]
 	[Guid("93BBE079-8E92-4372-8675-46711F37FD8B")]
 	[DefaultMember("Item")]

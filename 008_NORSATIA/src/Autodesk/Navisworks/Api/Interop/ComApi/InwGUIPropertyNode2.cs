@@ -6,7 +6,6 @@ namespace Autodesk.Navisworks.Api.Interop.ComApi
 {
 	[ComImport]
 	[Guid("27C88BFB-387A-4BE0-B71D-1EA1056CC281")]
-	[TypeIdentifier]
 	public interface InwGUIPropertyNode2 : InwGUIPropertyNode
 	{
 		/// <summary>

@@ -6,7 +6,6 @@ namespace Autodesk.Navisworks.Api.Interop.ComApi
 {
 	[ComImport]
 	[Guid("8814BDBD-487E-11D5-A06C-00B0D011BBC8")]
-	[TypeIdentifier]
 	public interface InwOaProperty : InwBase
 	{
 		/// <summary>

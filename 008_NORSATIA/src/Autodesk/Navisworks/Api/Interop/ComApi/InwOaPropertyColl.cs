@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 
 namespace Autodesk.Navisworks.Api.Interop.ComApi
 {
-	[TypeIdentifier]
 	[ComImport]
 	[Guid("8814BDBE-487E-11D5-A06C-00B0D011BBC8")]
 	[DefaultMember("Item")]

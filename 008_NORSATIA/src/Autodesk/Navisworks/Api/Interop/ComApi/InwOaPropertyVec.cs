@@ -6,7 +6,6 @@ namespace Autodesk.Navisworks.Api.Interop.ComApi
 {
 	[ComImport]
 	[Guid("F582B9F1-E56B-4CFF-912C-1A0461811A65")]
-	[TypeIdentifier]
 	public interface InwOaPropertyVec : InwBase
 	{
 		/// <summary>

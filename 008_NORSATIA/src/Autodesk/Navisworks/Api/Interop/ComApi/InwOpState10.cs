@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 namespace Autodesk.Navisworks.Api.Interop.ComApi
 {
 	[ComImport]
-	[TypeIdentifier]
 	[Guid("6B9410B2-3F3E-455C-A9DC-C17670B64362")]
 	public interface InwOpState10 : InwOpState9
 	{
