@@ -1,4 +1,3 @@
-using Tallenex.LANTAVIA.CommonInterfaces.Events;
 
 namespace Tallenex.LANTAVIA.Pelvodor.UI
 {

@@ -221,12 +221,12 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels
 
                     // Only the list matching the stored assignment type is restored; the other
                     // selection stays null.
-                    if (_assignmentType == PropertyAssignmentType.CustomValue)
+                    if (_assignmentType == PropertyAssignmentType.AutoFillValue)
                     {
                         SelectedCustomProperty = CustomProperties?.FirstOrDefault(x => x.Guid == _autofillAndCopyEntry.CopyFromPropertyId);
                         // For a custom source the stored value replaces the shared item's name, so
                         // every entry holding the same instance sees the new text.
-                        if (SelectedCustomProperty != null && SelectedCustomProperty.PropertySource == PropertySourceType.Custom)
+                        if (SelectedCustomProperty != null && SelectedCustomProperty.PropertySource == PropertySourceType.FreeText)
                         {
                             SelectedCustomProperty.Name = _autofillAndCopyEntry.CopyFromPropertyValue;
                         }
@@ -273,7 +273,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels
             CopyFromProperties = copyFromProperties.ToList();
             // The stored source is restored only for copy-from entries; otherwise the first item
             // is selected and written back.
-            if (!string.IsNullOrWhiteSpace(_autofillAndCopyEntry?.CopyFromPropertyId) && _autofillAndCopyEntry.AssignmentType == PropertyAssignmentType.CopyFromProperty)
+            if (!string.IsNullOrWhiteSpace(_autofillAndCopyEntry?.CopyFromPropertyId) && _autofillAndCopyEntry.AssignmentType == PropertyAssignmentType.CopyValue)
             {
                 SelectedCopyFromProperty = CopyFromProperties.FirstOrDefault(x => x.Guid == _autofillAndCopyEntry.CopyFromPropertyId);
             }
@@ -306,12 +306,12 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels
 
                 switch (AssignmentType)
                 {
-                    case PropertyAssignmentType.CustomValue:
+                    case PropertyAssignmentType.AutoFillValue:
                         a.PropertySource = _selectedCustomProperty.PropertySource;
                         a.CopyFromPropertyId = _selectedCustomProperty.Guid;
                         a.CopyFromPropertyValue = _selectedCustomProperty.Name;
                         break;
-                    case PropertyAssignmentType.CopyFromProperty:
+                    case PropertyAssignmentType.CopyValue:
                         a.PropertySource = _selectedCopyFromProperty.PropertySource;
                         a.CopyFromPropertyId = _selectedCopyFromProperty.Guid;
                         a.CopyFromPropertyValue = _selectedCopyFromProperty.Name;
@@ -349,7 +349,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels
                     break;
                 case nameof(SelectedCopyFromProperty):
                     {
-                        if (_assignmentType == PropertyAssignmentType.CopyFromProperty && SelectedCopyFromProperty == null)
+                        if (_assignmentType == PropertyAssignmentType.CopyValue && SelectedCopyFromProperty == null)
                         {
                             if (!string.IsNullOrWhiteSpace(_autofillAndCopyEntry?.CopyFromPropertyId))
                                 AddUIValidationError(nameof(SelectedCopyFromProperty), string.Format(Mui.Localization.GetString("messagePropertyWasNotFoundInCurrentList", "{0} property was not found in current list"), _autofillAndCopyEntry.CopyFromPropertyValue));
@@ -358,7 +358,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels
                     break;
                 case nameof(SelectedCustomProperty):
                     {
-                        if (_assignmentType == PropertyAssignmentType.CustomValue && SelectedCustomProperty == null)
+                        if (_assignmentType == PropertyAssignmentType.AutoFillValue && SelectedCustomProperty == null)
                         {
                             if (!string.IsNullOrWhiteSpace(_autofillAndCopyEntry?.CopyFromPropertyId))
                                 AddUIValidationError(nameof(SelectedCustomProperty), string.Format(Mui.Localization.GetString("messagePropertyWasNotFoundInCurrentList", "{0} property was not found in current list"), _autofillAndCopyEntry.CopyFromPropertyValue));

@@ -99,6 +99,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels
             _eventAggregator.GetEvent<Events.RepositoryChangedEvent<Models.DTO.AutofillAndCopyValueConfiguration>>().Subscribe(BindActiveConfig);
             _eventAggregator.GetEvent<Events.RepositorySaveInvokedEvent>().Subscribe(SaveConfig);
             _eventAggregator.GetEvent<Events.RepositorySaveAsInvokedEvent>().Subscribe(SaveAsConfig);
+            _eventAggregator.GetEvent<Events.RepositoryRenameInvokedEvent>().Subscribe(RenameConfig);
             _eventAggregator.GetEvent<Events.AutofillAndCopyValueEntryRemoveEvent>().Subscribe(RemoveItem);
         }
 
@@ -112,6 +113,11 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels
             _eventAggregator.GetEvent<Events.RepositorySaveAsEvent<Models.DTO.AutofillAndCopyValueConfiguration>>().Publish(GetCurrentAutofillAndCopyConfiguration());
         }
 
+
+        private void RenameConfig()
+        {
+            _eventAggregator.GetEvent<Events.RepositoryRenameEvent<Models.DTO.AutofillAndCopyValueConfiguration>>().Publish(GetCurrentAutofillAndCopyConfiguration());
+        }
 
         private void RemoveItem(AutofillAndCopyEntryViewModel item)
         {

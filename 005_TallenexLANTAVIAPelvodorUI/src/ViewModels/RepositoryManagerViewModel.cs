@@ -3,7 +3,6 @@ using Tallenex.LANTAVIA.CommonInterfaces;
 using Tallenex.LANTAVIA.CommonInterfaces.BaseClasses;
 using Tallenex.LANTAVIA.CommonInterfaces.Repositories;
 using Tallenex.LANTAVIA.CommonInterfaces.Repositories.Interfaces;
-using Tallenex.LANTAVIA.CommonInterfaces.Services;
 using Tallenex.LANTAVIA.CommonInterfaces.UI;
 using Tallenex.LANTAVIA.Mui;
 using Prism.Events;
@@ -15,7 +14,7 @@ using System.Windows;
 using System.Windows.Input;
 
 namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels {
-    public partial class RepositoryManagerViewModel<T> : BindableBase where T : IConfiguration {
+    public partial class RepositoryManagerViewModel<T> : BindableBase where T : class, IConfiguration {
         private bool _useEventForSaving;
         private IEventAggregator _eventAggregator;
         public Window ParentWindow { get; set; }
@@ -98,7 +97,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels {
             // Picks the entry whose item name matches the provider's current configuration; when
             // there is none, or no name matches, falls back to the first entry, which is null only
             // if the list is still empty.
-            CurrentConfig = AvailableConfigurations.FirstOrDefault(c => current != null && c?.Item?.Name == current.Name) ?? AvailableConfigurations.FirstOrDefault();
+            CurrentConfig = AvailableConfigurations.FirstOrDefault(c => current != null && c?.Item?.ConfigurationName == current.ConfigurationName) ?? AvailableConfigurations.FirstOrDefault();
         }
         // save command
         private bool CanExecuteSaveCommand(object obj) {
@@ -171,12 +170,12 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels {
                     CheckIsValidFileName = true,
                     Title = caption,
                     labelValue = {
-                        Content = Localization.GetString("messageEnterConfigurationName")
+                        Content = Mui.Localization.GetString("messageEnterConfigurationName")
                     },
                     tbValue = {
                         Text = currentValue
                     },
-                    ReservedNames = AvailableConfigurations.Select(c => c.Item.Name).ToList() ?? new List<string>()
+                    ReservedNames = AvailableConfigurations.Select(c => c.Item.ConfigurationName).ToList() ?? new List<string>()
                 };
                 if (ParentWindow != null) {
                     getValueDlg.Owner = ParentWindow;

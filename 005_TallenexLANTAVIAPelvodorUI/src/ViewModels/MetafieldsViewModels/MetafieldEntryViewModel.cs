@@ -200,7 +200,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels.MetafieldsViewModels
             _metafield = metafield;
 
             // metafield must not be null, because its type is read here without a check.
-            if (_metafield.MetafieldType == TableMetafieldType.ClassCodeTitle)
+            if (_metafield.MetafieldType == TableMetafieldType.Map)
             {
                 MainPropertyLabel = Mui.Localization.GetString("labelPropertyForClassCode", "Property for class code");
                 AdditionalPropertyLabel = Mui.Localization.GetString("labelPropertyForClassTitle", "Property for class title");
@@ -247,7 +247,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels.MetafieldsViewModels
                 var metaType = _metafield.MetafieldType;
                 switch (metaType)
                 {
-                    case TableMetafieldType.Text:
+                    case TableMetafieldType.Textfield:
 
                         // Text values are shown trimmed. A null value leaves the display null.
                         _metafieldValue = _metafield?.Value?.ToString().Trim();
@@ -276,7 +276,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels.MetafieldsViewModels
                         break;
 
 
-                    case TableMetafieldType.File:
+                    case TableMetafieldType.Image:
 
                         try
                         {
@@ -295,7 +295,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels.MetafieldsViewModels
                         }
 
                         break;
-                    case TableMetafieldType.ClassCodeTitle:
+                    case TableMetafieldType.Map:
 
                         try
                         {
@@ -403,7 +403,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels.MetafieldsViewModels
 
                     // MetafieldMapRelations is filled by SetMetafieldValue. The map can only be
                     // restored after that has run, and it stays null when no maps were loaded.
-                    if (Metafield.MetafieldType == TableMetafieldType.ClassCodeTitle)
+                    if (Metafield.MetafieldType == TableMetafieldType.Map)
                     {
                         if (string.IsNullOrWhiteSpace(_entryConfig?.SelectedMapRelationGuid))
                         {
@@ -489,7 +489,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels.MetafieldsViewModels
 
                     // The additional property is validated only for class code/title fields,
                     // because only they use a second property.
-                    if (Metafield.MetafieldType == TableMetafieldType.ClassCodeTitle)
+                    if (Metafield.MetafieldType == TableMetafieldType.Map)
                     {
                         if (SelectedPropertyAdditional == null && !string.IsNullOrWhiteSpace(_entryConfig?.PropertyAdditionalId))
                         {

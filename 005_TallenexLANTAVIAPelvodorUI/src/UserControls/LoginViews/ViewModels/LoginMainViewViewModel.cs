@@ -119,7 +119,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.UserControls.LoginViews.ViewModels
             catch (Exception)
             {
                 ErrorMessageVisible = Visibility.Visible;
-                ErrorMessage = string.Format(Localization.GetString("messageLofinFailedIncorrectEmailOrPass", "Login failed. Email or password are incorrect."));
+                ErrorMessage = string.Format(Mui.Localization.GetString("messageLofinFailedIncorrectEmailOrPass", "Login failed. Email or password are incorrect."));
             }
         }
 
