@@ -1,7 +1,7 @@
 using NORSATIA.LANTAVIA.Navisworks.Core;
 using NORSATIA.LANTAVIA.Navisworks.Core.Comparers;
 using NORSATIA.LANTAVIA.Navisworks.Core.ExtensionMethods;
-using Tallenex.LANTAVIA.AppInfo;
+using ApplicationInfo = Tallenex.LANTAVIA.AppInfo.ApplicationInfo;
 using Tallenex.LANTAVIA.Pelvodor.Models.DTO;
 using Tallenex.LANTAVIA.Pelvodor.Models.Enums;
 using Tallenex.LANTAVIA.InfiniBim.ClassifierAPI.DTO;
@@ -65,14 +65,14 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
                             {
                                 switch (entry.AssignmentType)
                                 {
-                                    case PropertyAssignmentType.Custom:
+                                    case PropertyAssignmentType.AutoFillValue:
                                         PropertyDto? propCasted = SetCustomValue(item, entry, selectedClassifier, selectedTable);
                                         if (propCasted != null)
                                         {
                                             parameters.Add(propCasted);
                                         }
                                         break;
-                                    case PropertyAssignmentType.CopyFrom:
+                                    case PropertyAssignmentType.CopyValue:
                                         PropertyDto? copyFromProperty = CopyFromProperty(item, entry, copyFromParameters);
                                         if (copyFromProperty != null)
                                         {

@@ -1,4 +1,4 @@
-using Tallenex.LANTAVIA.AppInfo;
+using ApplicationInfo = Tallenex.LANTAVIA.AppInfo.ApplicationInfo;
 using Tallenex.LANTAVIA.InfiniBim.ClassifierAPI;
 using Tallenex.LANTAVIA.InfiniBim.ClassifierAPI.DTO;
 

@@ -31,7 +31,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
                         {
                             Guid = classDto.Id.ToString(),
                             Name = $"[{classDto.FullCode}] {classDto.Title}",
-                            PropertySource = PropertySourceType.CustomManagedProperty
+                            PropertySource = PropertySourceType.LantaviaTable
                         };
                         // The top-level entry is added before its descendants, so the flat list
                         // runs in depth-first order.
@@ -66,7 +66,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
                     {
                         Guid = childDto.Id.ToString(),
                         Name = $"[{childDto.FullCode}] {childDto.Title}",
-                        PropertySource = PropertySourceType.CustomManagedProperty,
+                        PropertySource = PropertySourceType.LantaviaTable,
                         Parent = parent
                     };
                     result.Add(propertyViewModel);

@@ -9,7 +9,7 @@ using Autodesk.Navisworks.Api;
 using Autodesk.Navisworks.Api.Interop;
 using System;
 using System.Collections.Generic;
-using Tallenex.LANTAVIA.AppInfo;
+using ApplicationInfo = Tallenex.LANTAVIA.AppInfo.ApplicationInfo;
 using System.Linq;
 using Tallenex.LANTAVIA.Pelvodor.Models.Enums;
 
@@ -121,15 +121,15 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
             var result = new List<PropertyDto>();
             try
             {
-                // A ZERO property source means no target property was chosen, so nothing is
+                // A Dummy property source means no target property was chosen, so nothing is
                 // written for the main value.
-                if (entry.SelectedProperty != null && entry.SelectedProperty.PropertySource != PropertySourceType.ZERO)
+                if (entry.SelectedProperty != null && entry.SelectedProperty.PropertySource != PropertySourceType.Dummy)
                 {
                     dynamic metaValue = null;
 
                     switch (entry.Metafield.MetafieldType)
                     {
-                        case TableMetafieldType.Link:
+                        case TableMetafieldType.Url:
                             metaValue = entry.MetafieldUrl.OriginalString;
                             break;
                         case TableMetafieldType.Map:
@@ -143,22 +143,22 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
                     // A null value (e.g. an empty Map selection field) adds no property.
                     if (metaValue != null)
                     {
-                        result.Add(new PropertyDto(typeof(PropertyDto),
+                        result.Add(new PropertyDto(
                             ApplicationInfo.VendorInfoManager.GetAppNamePelvodor(), entry.SelectedProperty.Name, metaValue));
                     }
                 }
 
-                // Only Map entries carry a second value, so the Link and default branches in the
+                // Only Map entries carry a second value, so the Url and default branches in the
                 // switch below are never reached.
                 if (entry.Metafield.MetafieldType == TableMetafieldType.Map
                         && entry.SelectedPropertyAdditional != null
-                        && entry.SelectedPropertyAdditional.PropertySource != PropertySourceType.ZERO)
+                        && entry.SelectedPropertyAdditional.PropertySource != PropertySourceType.Dummy)
                 {
                     dynamic metaValue = null;
 
                     switch (entry.Metafield.MetafieldType)
                     {
-                        case TableMetafieldType.Link:
+                        case TableMetafieldType.Url:
                             metaValue = entry.MetafieldUrl.OriginalString;
                             break;
                         case TableMetafieldType.Map:
@@ -171,7 +171,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
 
                     if (metaValue != null)
                     {
-                        result.Add(new PropertyDto(typeof(PropertyDto),
+                        result.Add(new PropertyDto(
                             ApplicationInfo.VendorInfoManager.GetAppNamePelvodor(), entry.SelectedPropertyAdditional.Name, metaValue));
                     }
                 }

@@ -1,8 +1,7 @@
 using NORSATIA.LANTAVIA.Navisworks.Core;
 using NORSATIA.LANTAVIA.Navisworks.Core.ExtensionMethods;
 using NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic;
-using NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.Events;
-using Tallenex.LANTAVIA.AppInfo;
+using ApplicationInfo = Tallenex.LANTAVIA.AppInfo.ApplicationInfo;
 using Tallenex.LANTAVIA.Pelvodor.Models.DTO;
 using Tallenex.LANTAVIA.Pelvodor.Models.Enums;
 using Tallenex.LANTAVIA.Pelvodor.UI.Events;
@@ -21,7 +20,6 @@ using Tallenex.LANTAVIA.Utilities;
 using Autodesk.Navisworks.Api;
 using Autodesk.Navisworks.Api.ComApi;
 using Autodesk.Navisworks.Api.Plugins;
-using Prism.Commands;
 using Prism.Events;
 using System;
 using System.Collections;
@@ -32,6 +30,7 @@ using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Interop;
 using Application = Autodesk.Navisworks.Api.Application;
+using Localization = Tallenex.LANTAVIA.Mui.Localization;
 using GenericCommand = NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic.GenericCommand;
 using ProgressBar = Tallenex.LANTAVIA.ProgressBar.Progress;
 
@@ -52,7 +51,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
         /// </summary>
         private List<PropertyLocation> _copyFromParamLocations = new List<PropertyLocation>()
         {
-            PropertyLocation.Class, PropertyLocation.Selected
+            PropertyLocation.Element, PropertyLocation.Parent
         };
 
         private PropertyDtoToPropertyViewModelsProvider _propertyDtoToPropertyViewModelsProvider = new PropertyDtoToPropertyViewModelsProvider();
@@ -304,14 +303,14 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
         public bool AnyError
         {
             get => _anyError;
-            set => SetProperty(ref _anyError, value, () => AnyError);
+            set => SetProperty(ref _anyError, value);
         }
 
         private string _labelTree = Localization.GetString("labelTree", "Tree");
         public string LabelTree
         {
             get => _labelTree;
-            set => SetProperty(ref _labelTree, value, () => LabelTree);
+            set => SetProperty(ref _labelTree, value);
         }
 
         public UpsertPropertiesViewModel(string apiEndpoint, DockPanePlugin plugin)
@@ -677,7 +676,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                     // previous cache is kept.
                     _copyFromParameters = _selectedElements.CollectProperties(_copyFromParamLocations).ToList();
 
-                    AutofillAndCopyVm.UpdateCopyFromProperties(_propertyDtoToPropertyViewModelsProvider.Provide(_copyFromParameters, PropertySourceType.CurrentSelected));
+                    AutofillAndCopyVm.UpdateCopyFromProperties(_propertyDtoToPropertyViewModelsProvider.Provide(_copyFromParameters, PropertySourceType.Parameter));
 
                     if (showProgressHere)
                     {
@@ -773,8 +772,8 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
 
         private void CheckAutofillAndCopySelectedPropertyForDuplication(AutofillAndCopyEntryViewModel obj)
         {
-            // A name whose source is None counts as unset and is never reported as a duplicate.
-            if (!string.IsNullOrWhiteSpace(obj?.SelectedProperty?.Name) && obj.SelectedProperty.PropertySource != PropertySourceType.None)
+            // A name whose source is Dummy counts as unset and is never reported as a duplicate.
+            if (!string.IsNullOrWhiteSpace(obj?.SelectedProperty?.Name) && obj.SelectedProperty.PropertySource != PropertySourceType.Dummy)
             {
                 if (!string.IsNullOrWhiteSpace(PropertyVm1?.PropertyName))
                 {
@@ -812,7 +811,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
 
         private void CheckMetafieldItemSelectedPropertyForDuplication(MetafieldEntryViewModel obj)
         {
-            if (!string.IsNullOrWhiteSpace(obj?.SelectedProperty?.Name) && obj.SelectedProperty.PropertySource != PropertySourceType.None && obj.WriteMetafield)
+            if (!string.IsNullOrWhiteSpace(obj?.SelectedProperty?.Name) && obj.SelectedProperty.PropertySource != PropertySourceType.Dummy && obj.WriteMetafield)
             {
                 if (!string.IsNullOrWhiteSpace(PropertyVm1?.PropertyName))
                 {
@@ -849,7 +848,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                     /////////****METAFIELD PRIMARY ITEMS CHECK FOR DUPLICATES******///////
                     if (MetafieldsVM.MetafieldItems.Any(x =>
                         x.SelectedProperty != null
-                        && x.SelectedProperty.PropertySource != PropertySourceType.None
+                        && x.SelectedProperty.PropertySource != PropertySourceType.Dummy
                         && x.WriteMetafield
                         && x.GUID != obj.GUID
                         && x.SelectedProperty.Name == obj.SelectedProperty.Name
@@ -862,9 +861,9 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                     if (MetafieldsVM.MetafieldItems.Any(x =>
                         x.GUID != obj.GUID
                         && x.WriteMetafield
-                        && x.Metafield.MetafieldType == TableMetafieldType.LinkedMetafield
+                        && x.Metafield.MetafieldType == TableMetafieldType.Map
                         && x.SelectedPropertyAdditional != null
-                        && x.SelectedPropertyAdditional.PropertySource != PropertySourceType.None
+                        && x.SelectedPropertyAdditional.PropertySource != PropertySourceType.Dummy
                         && x.SelectedPropertyAdditional.Name == obj.SelectedProperty.Name
                         ))
                     {
@@ -879,11 +878,11 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
             if (obj != null &&
                 obj.WriteMetafield &&
                 obj.Metafield != null &&
-                obj.Metafield.MetafieldType == TableMetafieldType.LinkedMetafield)
+                obj.Metafield.MetafieldType == TableMetafieldType.Map)
             {
-                if (!string.IsNullOrWhiteSpace(obj?.SelectedPropertyAdditional?.Name) && obj.SelectedPropertyAdditional.PropertySource != PropertySourceType.None)
+                if (!string.IsNullOrWhiteSpace(obj?.SelectedPropertyAdditional?.Name) && obj.SelectedPropertyAdditional.PropertySource != PropertySourceType.Dummy)
                 {
-                    if (!string.IsNullOrWhiteSpace(obj?.SelectedProperty?.Name) && obj.SelectedProperty.PropertySource != PropertySourceType.None)
+                    if (!string.IsNullOrWhiteSpace(obj?.SelectedProperty?.Name) && obj.SelectedProperty.PropertySource != PropertySourceType.Dummy)
                     {
                         if (obj.SelectedProperty.Name == obj.SelectedPropertyAdditional.Name)
                         {
@@ -913,7 +912,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                         /////////****AUTOFILL AND COPY ITEMS CHECK FOR DUPLICATES******///////
                         if (AutofillAndCopyVm.AutoFillAndCopyItems.Any(x =>
                             x.SelectedProperty != null
-                            && x.SelectedProperty.PropertySource != PropertySourceType.None
+                            && x.SelectedProperty.PropertySource != PropertySourceType.Dummy
                             && x.SelectedProperty.Name == obj.SelectedPropertyAdditional.Name
                             ))
                         {
@@ -926,7 +925,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                         /////////****METAFIELD PRIMARY ITEMS CHECK FOR DUPLICATES******///////
                         if (MetafieldsVM.MetafieldItems.Any(x =>
                             x.SelectedProperty != null
-                            && x.SelectedProperty.PropertySource != PropertySourceType.None
+                            && x.SelectedProperty.PropertySource != PropertySourceType.Dummy
                             && x.WriteMetafield
                             && x.GUID != obj.GUID
                             && x.SelectedProperty.Name == obj.SelectedPropertyAdditional.Name
@@ -939,9 +938,9 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                         if (MetafieldsVM.MetafieldItems.Any(x =>
                             x.GUID != obj.GUID
                             && x.WriteMetafield
-                            && x.Metafield.MetafieldType == TableMetafieldType.LinkedMetafield
+                            && x.Metafield.MetafieldType == TableMetafieldType.Map
                             && x.SelectedPropertyAdditional != null
-                            && x.SelectedPropertyAdditional.PropertySource != PropertySourceType.None
+                            && x.SelectedPropertyAdditional.PropertySource != PropertySourceType.Dummy
                             && x.SelectedPropertyAdditional.Name == obj.SelectedPropertyAdditional.Name
                             ))
                         {
