@@ -12,7 +12,6 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.UserControls.LoginViews.Views
         {
             InitializeComponent();
             DataContext = viewModel;
-            viewModel.ParentUIWindow = this;
             viewModel.Close += result => DialogResult = result;
         }
 
