@@ -48,6 +48,19 @@ namespace LANTAVIA.Tests.Navisworks
         }
 
         [Fact]
+        public void UpsertParameter_KeepsAnotherUserDefinedTab()
+        {
+            _api.SetPropertiesByValueObject(_model.WallB, new List<PropertyDto> { new PropertyDto("Element", "Material", "Concrete") });
+            _model.Select(_model.WallB);
+            _api.UpsertParameter("PELVODOR", ClassProperties("21.1"));
+            _api.UpsertParameter("PELVODOR", ClassProperties("22.4"));
+
+            Assert.Equal(new[] { "Item", "Element", "PELVODOR" }, _model.WallB.PropertyCategories.Select(x => x.DisplayName));
+            Assert.Equal("Concrete", SampleDocument.Value(_model.WallB, "Element", "Material"));
+            Assert.Equal("22.4-007", SampleDocument.Value(_model.WallB, "PELVODOR", "Code"));
+        }
+
+        [Fact]
         public void UpsertParameter_WithTheProgressWindowShown()
         {
             Progress.Show("Processing data...", true);

@@ -1,6 +1,7 @@
 // Stand-in for the Navisworks host (see README): the bridge from the .NET API to the COM API,
 // with managed objects behind the COM interfaces. A property node shows an item's categories as
-// tabs; user-defined tabs are addressed by their 0-based position among the user-defined ones.
+// tabs; user-defined tabs are addressed by their 1-based position among the user-defined ones, and
+// position 0 means a new tab after the existing ones.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,13 +49,13 @@ namespace Autodesk.Navisworks.Api.ComApi
             public InwGUIAttributesColl GUIAttributes() => new GUIAttributesColl(_item.Categories.Select(x => new GUIAttribute(x)));
 
             /// <summary>
-            /// Index in the item's category list of the user-defined tab at position ndx; -1 when
-            /// there is none.
+            /// Index in the item's category list of the user-defined tab at 1-based position ndx; -1
+            /// when there is none (always for 0).
             /// </summary>
             private int IndexOfUserDefined(int ndx)
             {
                 var userDefined = _item.Categories.Where(x => x.UserDefined).ToList();
-                return ndx >= 0 && ndx < userDefined.Count ? _item.Categories.IndexOf(userDefined[ndx]) : -1;
+                return ndx >= 1 && ndx <= userDefined.Count ? _item.Categories.IndexOf(userDefined[ndx - 1]) : -1;
             }
 
             public void RemoveUserDefined(int ndx)

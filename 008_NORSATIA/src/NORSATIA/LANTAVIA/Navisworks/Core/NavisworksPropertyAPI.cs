@@ -620,7 +620,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
         /// <returns>InwGUIAttribute2 Tab</returns>
         private Tuple<int,InwGUIAttribute2> findTab(InwGUIAttributesColl coll, string TabName, bool onlyUserDefined)
         {
-            int indexHelper = 0;
+            int indexHelper = 1;
             foreach (InwGUIAttribute2 attribute in coll)
             {
                 if (!onlyUserDefined || attribute.UserDefined)
