@@ -179,7 +179,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                     Classes = _api.GetClasses(_selectedTable)?.ToList();
                     // The class tree is flattened, so the filter matches children as well as
                     // roots. A matching child shows up even when its parent does not match.
-                    FilteredClasses = new ListCollectionView(FlattenClasses(Classes).ToList());
+                    FilteredClasses = new ListCollectionView(Classes.ToArray().FlatenList());
                     // A class matches when the filter text is contained in its title, full code,
                     // description or synonyms, ignoring case. A null field counts as no match, and
                     // an empty filter matches every class.
