@@ -60,7 +60,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels
             var oldPath = _currentConfig.FileInformation?.FullName;
             _currentConfig.Item.ConfigurationName = name;
             var path = _currentDirectoryRepository.Save(name, _currentConfig.Item);
-            if (oldPath != null && oldPath != path)
+            if (oldPath != null && !string.Equals(oldPath, path, StringComparison.OrdinalIgnoreCase))
                 File.Delete(oldPath);
             _currentConfig.FileInformation = new FileInfo(path);
             _currentConfig.FileRep = _fileRepFactory.Construct(path);

@@ -96,8 +96,8 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels.MetafieldsViewModels
             foreach (var metafield in selectedClass?.Metafields ?? new MetafieldDto[0])
             {
                 var item = new MetafieldEntryViewModel(_eventAggregator, ApiClassifier, _serializer, metafield, _properties);
-                item.SetSelectionByConfig(GetEntryConfig(item.GUID));
                 MetafieldItems.Add(item);
+                item.SetSelectionByConfig(GetEntryConfig(item.GUID));
             }
             OnPropertyChanged(nameof(CollectionIsEmpty));
         }
