@@ -17,6 +17,7 @@ namespace LANTAVIA.Tests.Models
                 var creds = Creds.GetCreds();
                 Assert.Equal("me@localhost", creds.Eml);
                 Assert.Equal("key", creds.Ky);
+                Assert.DoesNotContain("me@localhost", File.ReadAllText(credsPath));
 
                 File.Delete(configPath);
                 Assert.Equal(0, LantaviaConfiguration.GetConfig().SelectedClassifierID);

@@ -2,6 +2,8 @@ namespace Tallenex.LANTAVIA.Pelvodor.Models.DTO
 {
     using Tallenex.LANTAVIA.InfiniBim.ClassifierAPI;
     using System.IO;
+    using System.Security.Cryptography;
+    using System.Text;
 
     public class Creds
     {
@@ -17,7 +19,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.Models.DTO
                 if (File.Exists(path))
                 {
                     var fac = new NewtonsoftJsonSerializer();
-                    var json = File.ReadAllText(path);
+                    var json = Encoding.UTF8.GetString(ProtectedData.Unprotect(File.ReadAllBytes(path), null, DataProtectionScope.CurrentUser));
                     creds = fac.Deserialize<Creds>(json);
                 }
             }
@@ -36,7 +38,8 @@ namespace Tallenex.LANTAVIA.Pelvodor.Models.DTO
                 var path = Path.Combine(Path.GetTempPath(), "Lantavia.json");
                 var fac = new NewtonsoftJsonSerializer();
                 var json = fac.Serialize(this);
-                File.WriteAllText(path, json);
+                // Encrypted with the current user's key, so other users cannot read the file.
+                File.WriteAllBytes(path, ProtectedData.Protect(Encoding.UTF8.GetBytes(json), null, DataProtectionScope.CurrentUser));
             }
             catch { 
                 
