@@ -37,6 +37,9 @@ namespace LANTAVIA.Tests.ClassifierApi
             Assert.Equal("21.1", child.FullCode);
             Assert.Equal("30-7-6-21.1", child.ConfigGUID);
             Assert.Equal(TableMetafieldType.Url, child.Metafields.Single().MetafieldType);
+
+            var error = _serializer.Deserialize<ErrorDto>("{\"message\":\"Invalid\",\"errors\":{\"email\":[\"required\"]}}");
+            Assert.Contains("required", error.Errors.Single());
         }
 
         [Theory]

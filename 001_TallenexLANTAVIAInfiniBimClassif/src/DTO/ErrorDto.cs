@@ -5,7 +5,8 @@ using Newtonsoft.Json.Linq;
 namespace Tallenex.LANTAVIA.InfiniBim.ClassifierAPI.DTO
 {
     /// <summary>
-    /// Errors accepts a JSON object only as a single string and gets null for any other token.
+    /// Errors accepts a JSON object only, as one string holding its text, and gets null for any
+    /// other token.
     /// </summary>
     public class ErrorDto
     {
@@ -33,9 +34,7 @@ namespace Tallenex.LANTAVIA.InfiniBim.ClassifierAPI.DTO
             JToken t = JToken.Load(reader);
             if (t.Type == JTokenType.Object)
             {
-                // Returns a string where the property is string[]; the serializer cannot assign it
-                // to that property.
-                return ((JObject)t).ToString();
+                return new[] { ((JObject)t).ToString() };
             }
             return null;            
         }

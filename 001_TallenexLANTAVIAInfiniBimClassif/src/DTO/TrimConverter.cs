@@ -36,9 +36,8 @@ namespace Tallenex.LANTAVIA.InfiniBim.ClassifierAPI.DTO
                 .Where(p => p.PropertyType == typeof(string) && p.GetCustomAttributes().Any(u => u.TypeId == typeof(TrimAttribute))))
             {
                 var s = (string)p.GetValue(t);
-                // A marked property left null by the JSON makes Trim throw a
-                // NullReferenceException.
-                p.SetValue(t, s.Trim('\n', ' '));
+                // A marked property left null by the JSON stays null.
+                p.SetValue(t, s?.Trim('\n', ' '));
             }
             return t;
         }
