@@ -48,6 +48,10 @@ namespace LANTAVIA.Tests.CommonInterfaces
 
             Assert.Equal("Walls", loaded.ConfigurationName);
             Assert.Equal("Walls property", loaded.Items.Single().PropertyName);
+
+            var bare = "lantavia-tests-bare.xml";
+            try { Assert.True(new XmlFullReader<AutofillAndCopyValueConfiguration>(bare).SerializeItem(Config("Bare"))); }
+            finally { File.Delete(bare); }
         }
 
         [Fact]
@@ -105,6 +109,9 @@ namespace LANTAVIA.Tests.CommonInterfaces
 
             File.Move(_folder.File("Walls.xml"), _folder.File("Renamed.xml"));
             Assert.Equal("Walls", provider.GetCurrentRepository().ConfigurationName);
+
+            File.WriteAllText(_folder.File("broken.xml"), "<not a configuration");
+            Assert.Null(SerializedTypeProvider.GetObjectAndFileInfoFromFullPath<AutofillAndCopyValueConfiguration>(_folder.File("broken.xml")));
         }
 
         [Fact]
@@ -156,7 +163,8 @@ namespace LANTAVIA.Tests.CommonInterfaces
             var path = _folder.File("settings.xml");
             File.WriteAllText(path,
                 "<?xml version=\"1.0\"?><Settings><Other>keep</Other>" +
-                "<CurrentRepository><ConfigurationName>Old</ConfigurationName><GUID>1</GUID></CurrentRepository></Settings>");
+                "<CurrentRepository><ConfigurationName>Old</ConfigurationName><GUID>1</GUID></CurrentRepository>" +
+                "<CurrentRepository><ConfigurationName>Old</ConfigurationName></CurrentRepository></Settings>");
             var reader = new XmlPartialReader<CurrentRepository>(path, "CurrentRepository");
 
             Assert.Equal("Old", reader.DeserializeItem().ConfigurationName);
@@ -165,7 +173,13 @@ namespace LANTAVIA.Tests.CommonInterfaces
 
             var text = File.ReadAllText(path);
             Assert.Contains("<Other>keep</Other>", text);
+            Assert.DoesNotContain("Old", text);
             Assert.Equal("New", reader.DeserializeItem().ConfigurationName);
+
+            Assert.False(reader.SerializeItem(new CurrentRepository { ConfigurationName = "\u0001" }));
+            File.WriteAllText(path, "<Settings><CurrentRepository>");
+            Assert.False(reader.SerializeItem(new CurrentRepository { ConfigurationName = "New" }));
+            Assert.Equal("<Settings><CurrentRepository>", File.ReadAllText(path));
             Assert.Null(new XmlPartialReader<CurrentRepository>(_folder.File("none.xml"), "CurrentRepository").DeserializeItem());
         }
 

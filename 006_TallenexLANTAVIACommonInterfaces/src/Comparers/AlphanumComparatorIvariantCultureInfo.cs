@@ -26,9 +26,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.Comparers
                 // A null left side counts as equal to anything, so nulls are left unordered.
                 if (sx1 == null) return 0;
 
-                // This test checks x, not y. When x is a string and y is a TreeNode, y.ToString()
-                // is used instead of its Text.
-                if (y != null && !(x is System.Windows.Forms.TreeNode))
+                if (y != null && !(y is System.Windows.Forms.TreeNode))
                     sy1 = y.ToString();
                 else if (y is System.Windows.Forms.TreeNode)
                     sy1 = (y as System.Windows.Forms.TreeNode).Text;

@@ -234,8 +234,8 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.Repositories
         }
 
         /// <summary>
-        /// Scans the whole folder rather than reading fullPath directly. If fullPath does not
-        /// deserialize, the last file that did is returned instead, or null if none did.
+        /// Scans the folder for the file at fullPath, matched ignoring case and separators; null
+        /// if it is missing or does not deserialize.
         /// </summary>
         public static DeserializedObjectFromFile<T> GetObjectAndFileInfoFromFullPath<T>(string fullPath)
         {
@@ -259,14 +259,10 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.Repositories
                             {
                                 var obj = (T)Serializer.DeserializeXml(typeof(T), file, false, false);
 
-                                if (obj != null)
+                                if (obj != null && string.Equals(Path.GetFullPath(file), Path.GetFullPath(fullPath), StringComparison.OrdinalIgnoreCase))
                                 {
                                     result = new DeserializedObjectFromFile<T>(obj, file);
-
-                                    // Exact string match only. A path that differs in case or
-                                    // separators is never matched, so the scan runs to the end.
-                                    if (file == fullPath)
-                                        break;
+                                    break;
                                 }
                             }
                             catch { }

@@ -57,7 +57,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.UI
                         _window.Height = settings.WindowSize.Height;
                         // A position that would put the window fully off the virtual screen, for
                         // example after a monitor was removed, falls back to centring.
-                        if (settings.WindowLocation.X <= -settings.WindowSize.Width || settings.WindowLocation.Y <= -settings.WindowSize.Height || SystemParameters.VirtualScreenWidth <= settings.WindowLocation.X || SystemParameters.VirtualScreenHeight <= settings.WindowLocation.Y)
+                        if (settings.WindowLocation.X <= SystemParameters.VirtualScreenLeft - settings.WindowSize.Width || settings.WindowLocation.Y <= SystemParameters.VirtualScreenTop - settings.WindowSize.Height || SystemParameters.VirtualScreenLeft + SystemParameters.VirtualScreenWidth <= settings.WindowLocation.X || SystemParameters.VirtualScreenTop + SystemParameters.VirtualScreenHeight <= settings.WindowLocation.Y)
                         {
                             _window.WindowStartupLocation = WindowStartupLocation.CenterScreen;
                         }
@@ -108,24 +108,23 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.UI
             // units, so the result matches exactly only at 100% scaling.
             var upperCorner = CalcUpperCornerFromCenterPoint(Control.MousePosition, new System.Drawing.Size((int)window.Width, (int)window.Height));
             var screen = Screen.FromPoint(Control.MousePosition);
-            // Clamps the window inside the working area size of the screen under the mouse,
-            // measured from zero, not from that screen's own origin.
-            if (upperCorner.X < 0)
+            // Clamps the window inside the working area of the screen under the mouse.
+            if (upperCorner.X < screen.WorkingArea.Left)
             {
-                upperCorner = new System.Drawing.Point(0, upperCorner.Y);
+                upperCorner = new System.Drawing.Point(screen.WorkingArea.Left, upperCorner.Y);
             }
-            else if (upperCorner.X + window.Width > screen.WorkingArea.Width)
+            else if (upperCorner.X + window.Width > screen.WorkingArea.Right)
             {
-                upperCorner = new System.Drawing.Point(screen.WorkingArea.Width - (int)window.Width, upperCorner.Y);
+                upperCorner = new System.Drawing.Point(screen.WorkingArea.Right - (int)window.Width, upperCorner.Y);
             }
 
-            if (upperCorner.Y < 0)
+            if (upperCorner.Y < screen.WorkingArea.Top)
             {
-                upperCorner = new System.Drawing.Point(upperCorner.X, 0);
+                upperCorner = new System.Drawing.Point(upperCorner.X, screen.WorkingArea.Top);
             }
-            else if (upperCorner.Y + window.Height > screen.WorkingArea.Height)
+            else if (upperCorner.Y + window.Height > screen.WorkingArea.Bottom)
             {
-                upperCorner = new System.Drawing.Point(upperCorner.X, screen.WorkingArea.Height - (int)window.Height);
+                upperCorner = new System.Drawing.Point(upperCorner.X, screen.WorkingArea.Bottom - (int)window.Height);
             }
             window.Left = upperCorner.X;
             window.Top = upperCorner.Y;

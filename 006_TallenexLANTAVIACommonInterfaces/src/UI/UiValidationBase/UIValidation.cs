@@ -38,8 +38,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.UI.UiValidationBase
         }
 
         /// <summary>
-        /// Runs on every value change, including back to false, and adds the handler each time, so
-        /// the handler is never removed and may be added more than once.
+        /// Runs on every value change: true adds the handler, false removes it.
         /// </summary>
         public static void IsErrorSinkPropertyChangedCallback(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
         {
@@ -48,7 +47,10 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.UI.UiValidationBase
             if (!(dependencyObject is FrameworkElement))
                 throw new ArgumentException("IsUIValidationErrorSink property could be attached only to FrameworkElement descendants");
 
-            feDependencyObject.AddHandler(Validation.ErrorEvent, new RoutedEventHandler(HandleErrorEvent));
+            if ((bool)e.NewValue)
+                feDependencyObject.AddHandler(Validation.ErrorEvent, new RoutedEventHandler(HandleErrorEvent));
+            else
+                feDependencyObject.RemoveHandler(Validation.ErrorEvent, new RoutedEventHandler(HandleErrorEvent));
         }
 
         public static void HandleErrorEvent(object sender, RoutedEventArgs e)

@@ -74,8 +74,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implemantations
 		/// <returns>True in case serialization was successfull</returns>
 		public bool SerializeItem(T item)
 		{
-			// Runs outside the try, so a failure creating the folder throws to the caller instead
-			// of returning false.
+			// Runs outside the try, so a failure creating the folder throws to the caller.
 			CreateDirectoryIfNotExist(XmlFilePath);
 			try
 			{
@@ -90,10 +89,10 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implemantations
 
 		private void CreateDirectoryIfNotExist(string fullPath)
 		{
-			// For a bare file name GetDirectoryName returns an empty string and
-			// Directory.CreateDirectory would then throw.
+			// For a bare file name GetDirectoryName returns an empty string: the file goes into the
+			// current folder.
 			string dir = Path.GetDirectoryName(fullPath);
-			if (!Directory.Exists(dir))
+			if (dir != "" && !Directory.Exists(dir))
 			{
 				Directory.CreateDirectory(dir);
 			}

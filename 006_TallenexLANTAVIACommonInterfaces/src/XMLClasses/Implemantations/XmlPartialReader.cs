@@ -77,8 +77,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implemantations
                 // "a.xml" becomes "a.xml.xml".
                 string temp = GetNonExistingFile(_repositoryPath);
                 string content = Serialize(item);
-                // An item that fails to serialize leaves the file untouched, yet the method still
-                // reports true.
+                // An item that fails to serialize leaves the file untouched and gives false.
                 if (!string.IsNullOrWhiteSpace(content))
                 {
                     // The original is moved aside first so the rewritten file can take its path;
@@ -92,14 +91,16 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implemantations
                     catch
                     {
                         // On failure any partial output is removed and the backup is moved back,
-                        // restoring the original file.
+                        // restoring the original file, and false is returned.
                         if (File.Exists(_repositoryPath))
                             File.Delete(_repositoryPath);
                         File.Move(temp, _repositoryPath);
+                        return false;
                     }
                 }
-                // Also reached when the file did not exist and content was empty; a missing file
-                // makes File.Move throw and gives false.
+                else
+                    return false;
+                // A missing file makes File.Move throw and gives false.
                 return true;
             }
             catch
@@ -156,16 +157,16 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implemantations
                 {
                     // Walks forward node by node until a node with the element's local name
                     // appears or the stream ends.
-                    while (reader.LocalName != _elementName && !reader.EOF)
+                    while (reader.LocalName != elementName && !reader.EOF)
                     {
                         reader.Read();
                     }
-                    if (reader.LocalName == _elementName)
+                    if (reader.LocalName == elementName)
                     {
                         // ReadInnerXml returns only the children, so the root wrapper is rebuilt
                         // around them with the same element name.
                         value.Append(reader.ReadInnerXml());
-                        value.Append(GetEndingNode(_elementName));
+                        value.Append(GetEndingNode(elementName));
                     }
                 }
             }
@@ -240,11 +241,12 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implemantations
                                 // Compared by qualified Name, unlike ReadXml which matches
                                 // LocalName; a prefixed element is matched only here with its
                                 // prefix.
-                                if (reader.Name == elementNameToSwap)
+                                while (reader.Name == elementNameToSwap)
                                 {
-                                    // Consumes the old element with its content, writes the new
-                                    // serialized text in its place, then WriteNode copies whatever
-                                    // node the reader now sits on.
+                                    // Consumes the old element with its content and writes the new
+                                    // serialized text in its place, again for a same-named element
+                                    // right after it; WriteNode then copies the node the reader
+                                    // sits on.
                                     reader.ReadInnerXml();
                                     writer.WriteRaw(swapValue);
                                 }
