@@ -35,6 +35,12 @@ namespace LANTAVIA.Tests.Utilities
                 ApplicationData.GetFileName("log.txt", true);
                 Assert.False(File.Exists(path));
 
+                File.WriteAllText(ApplicationData.GetFileName("kept.txt", false), "keep");
+                ApplicationData.RenameFile("missing.txt", "kept.txt");
+                Assert.Equal("keep", File.ReadAllText(ApplicationData.GetFileName("kept.txt", false)));
+
+                File.WriteAllText(ApplicationData.GetFileNameInFolder("a.xml", Path.Combine(productFolder, "new"), ApplicationData.FileExistsAction.None), "x");
+
                 ApplicationData.SerializeXml(new List<string> { "a", "b" }, "list.xml");
                 Assert.Equal(new[] { "a", "b" }, (List<string>)ApplicationData.DeserializeXml(typeof(List<string>), "list.xml"));
                 Assert.Null(ApplicationData.DeserializeXml(typeof(List<string>), "none.xml"));
@@ -43,6 +49,20 @@ namespace LANTAVIA.Tests.Utilities
             {
                 ConfigAppDomain.InitAppDomain("en", null, null, "");
                 Directory.Delete(productFolder, true);
+            }
+        }
+
+        [Fact]
+        public void InputOutputUtilities_CopyDirectory_CreatesTheDestination()
+        {
+            using (var folder = new TestFolder())
+            {
+                var source = Directory.CreateDirectory(folder.File("source")).FullName;
+                File.WriteAllText(Path.Combine(source, "top.txt"), "t");
+
+                InputOutputUtilities.CopyDirectoryAndSubDirectories(source, folder.File("copy"));
+
+                Assert.True(File.Exists(folder.File("copy/top.txt")));
             }
         }
 

@@ -23,15 +23,15 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.Comparers
                 else if(x is System.Windows.Forms.TreeNode)
                     sx1 = (x as System.Windows.Forms.TreeNode).Text;
 
-                // A null left side counts as equal to anything, so nulls are left unordered.
-                if (sx1 == null) return 0;
+                // A null sorts before everything else, and ties only with another null.
+                if (sx1 == null) return y == null ? 0 : -1;
 
                 if (y != null && !(y is System.Windows.Forms.TreeNode))
                     sy1 = y.ToString();
                 else if (y is System.Windows.Forms.TreeNode)
                     sy1 = (y as System.Windows.Forms.TreeNode).Text;
 
-                if (sy1 == null) return 0;
+                if (sy1 == null) return 1;
 
                 double doubleresult1;
                 double doubleresult2;

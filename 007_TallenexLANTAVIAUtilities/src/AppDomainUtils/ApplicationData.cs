@@ -226,12 +226,12 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
             string folder = Folder;
             if (Directory.Exists(folder) == false)
             {
-                // This splits FileName, not Folder. When Folder is missing, each segment of
-                // FileName is created as a directory beneath it, including the last one, which is
-                // the file name itself.
+                // When Folder is missing, it is created with each subfolder segment of FileName
+                // beneath it; the last segment is the file name itself.
                 string[] dirs = FileName.Split('\\');
                 string startDir = Folder;
-                for (int i = 0; i <= dirs.Length - 1; i++)
+                Directory.CreateDirectory(startDir);
+                for (int i = 0; i < dirs.Length - 1; i++)
                 {
                     startDir = startDir + "\\" + dirs[i];
                     if (Directory.Exists(startDir) == false)
@@ -647,16 +647,16 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
         }
 
         /// <summary>
-        /// The target is resolved with delete-if-exists, so the copy never collides with a file
-        /// already there. Errors are swallowed, and a failed copy leaves the old file in place.
+        /// The copy overwrites a file already at the target only once it succeeds. Errors are
+        /// swallowed, and a failed copy leaves both files in place.
         /// </summary>
         public static void RenameFile(string pathOld, string pathNew)
         {
             try
             {
                 string LocalFileName = ApplicationData.GetFileName(pathOld, false);
-                string LocalFileNameNew = ApplicationData.GetFileName(pathNew, true);
-                File.Copy(LocalFileName, LocalFileNameNew);
+                string LocalFileNameNew = ApplicationData.GetFileName(pathNew, false);
+                File.Copy(LocalFileName, LocalFileNameNew, true);
                 File.Delete(LocalFileName);
             }
             catch (Exception) { }

@@ -71,9 +71,8 @@ namespace Tallenex.LANTAVIA.Utilities.ColorUtilities
                 var m = L + L - v;
                 var sv = (v - m) / v;
                 // The six sextants of the colour wheel. H=0.5 gives 3.0, which is sextant 3 with
-                // fract 0, that is cyan. H=1 gives sextant 6, which matches no case and so yields
-                // grey.
-                H *= 6.0;
+                // fract 0, that is cyan. H=1 wraps round to sextant 0, red, like H=0.
+                H = H * 6.0 % 6.0;
                 var sextant = (int)H;
                 var fract = H - sextant;
                 var vsf = v * sv * fract;

@@ -37,14 +37,12 @@ namespace Tallenex.LANTAVIA.Utilities.Comparers
                     s1 = (x as TreeNode).Text;
                 }
 
-                // A null x yields 0, so it ties with everything.
+                // A null sorts before everything else, and ties only with another null.
                 if (s1 == null)
                 {
-                    return 0;
+                    return y == null ? 0 : -1;
                 }
-                // This tests x, not y, for TreeNode. When x is a TreeNode and y is not, y takes
-                // the else branch and is used only if it is itself a TreeNode.
-                if (y != null && !(x is TreeNode))
+                if (y != null && !(y is TreeNode))
                 {
                     s2 = y.ToString();
                 }
@@ -55,7 +53,7 @@ namespace Tallenex.LANTAVIA.Utilities.Comparers
 
                 if (s2 == null)
                 {
-                    return 0;
+                    return 1;
                 }
                 int len1 = s1.Length;
                 int len2 = s2.Length;

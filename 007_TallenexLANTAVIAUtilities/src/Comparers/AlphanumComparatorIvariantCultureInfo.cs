@@ -29,13 +29,12 @@ namespace Tallenex.LANTAVIA.Utilities.Comparers
                     s1 = (x as TreeNode).Text;
                 }
 
+                // A null sorts before everything else, and ties only with another null.
                 if (s1 == null)
                 {
-                    return 0;
+                    return y == null ? 0 : -1;
                 }
-                // This tests x, not y, for TreeNode, so a mix of TreeNode and non-TreeNode values
-                // does not take the ToString path for y.
-                if (y != null && !(x is TreeNode))
+                if (y != null && !(y is TreeNode))
                 {
                     s2 = y.ToString();
                 }
@@ -46,7 +45,7 @@ namespace Tallenex.LANTAVIA.Utilities.Comparers
 
                 if (s2 == null)
                 {
-                    return 0;
+                    return 1;
                 }
 
                 double x1 = 0;

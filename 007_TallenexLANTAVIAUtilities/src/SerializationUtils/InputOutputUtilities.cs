@@ -117,19 +117,18 @@ namespace Tallenex.LANTAVIA.Utilities.SerializationUtils
         /// </summary>
         public static void CopyDirectoryAndSubDirectories(string sourceDirectory, string destDirectory, bool overwriteFiles = true, string copyFilesFilter = "*.*")
         {
-            // Every folder is created before any file is copied, so each File.Copy target folder
-            // is in place.
+            // Every folder, the destination itself first, is created before any file is copied,
+            // so each File.Copy target folder is in place.
             try
             {
+                Directory.CreateDirectory(destDirectory);
                 //Now Create all of the directories
                 foreach (string dirPath in Directory.GetDirectories(sourceDirectory, "*", SearchOption.AllDirectories))
                 {
                     try
                     {
-                        // Replace swaps every occurrence of the source path text, not only the
-                        // leading one, so a source name repeated deeper in the tree is rewritten
-                        // there too.
-                        Directory.CreateDirectory(dirPath.Replace(sourceDirectory, destDirectory));
+                        // Only the leading source path is swapped for the destination.
+                        Directory.CreateDirectory(destDirectory + dirPath.Substring(sourceDirectory.Length));
                     }
                     catch
                     {
@@ -143,7 +142,7 @@ namespace Tallenex.LANTAVIA.Utilities.SerializationUtils
                     // overwriteFiles false) skips only that file.
                     try
                     {
-                        File.Copy(newPath, newPath.Replace(sourceDirectory, destDirectory), overwriteFiles);
+                        File.Copy(newPath, destDirectory + newPath.Substring(sourceDirectory.Length), overwriteFiles);
                     }
                     catch
                     {
