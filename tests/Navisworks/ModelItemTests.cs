@@ -20,6 +20,7 @@ namespace LANTAVIA.Tests.Navisworks
 
             Assert.Equal(new[] { "Door", "Wall A", "Wall A part", "Wall B" }, elements.Select(x => x.DisplayName).OrderBy(x => x));
             Assert.Equal(new[] { "Wall A" }, new[] { _model.WallA, _model.HiddenWall, _model.Empty }.FlatenModelItems().Where(x => x.Parent == _model.Layer).Select(x => x.DisplayName));
+            Assert.Equal(new[] { "Door", "Wall A", "Wall A part", "Wall B" }, new[] { _model.Layer }.GetChildren().Select(x => x.DisplayName).OrderBy(x => x));
         }
 
         [Fact]
@@ -39,6 +40,7 @@ namespace LANTAVIA.Tests.Navisworks
             Assert.Equal("21", _model.WallAPart.PropertyValue(hostCode));
             Assert.Null(_model.WallB.PropertyValue(hostCode));
             Assert.Equal("Wall A part", _model.WallAPart.PropertyValue(properties.Single(x => x.Location == PropertyLocation.Element && x.PropertyName == "Name")));
+            Assert.Contains(new[] { _model.WallAPart }.CollectProperties(PropertyLocation.Parent), x => x.Location == PropertyLocation.Parent && x.PropertyName == "Code");
         }
 
         [Fact]

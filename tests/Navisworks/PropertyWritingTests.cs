@@ -101,15 +101,14 @@ namespace LANTAVIA.Tests.Navisworks
         }
 
         [Fact]
-        public void SetPropertiesByValueObject_GivesDirectChildrenThePatternValue()
+        public void SetPropertiesByValueObject_GivesChildrenTheValueObject()
         {
-            var property = new PropertyDto("PELVODOR", "Code", "Walls", "21", "{0}", 1) { ValueObject = 21 };
+            var property = new PropertyDto("PELVODOR", "Code", "Walls", "21", "{0}-x", 1) { ValueObject = 21 };
 
             _api.SetPropertiesByValueObject(_model.Layer, new List<PropertyDto> { property });
 
-            Assert.Equal(21, _model.Layer.PropertyCategories.FindCategoryByDisplayName("PELVODOR").Properties.Single().Value.ToInt32());
-            Assert.Equal("21", SampleDocument.Value(_model.WallA, "PELVODOR", "Code"));
-            Assert.Null(SampleDocument.Value(_model.WallAPart, "PELVODOR", "Code"));
+            Assert.All(new[] { _model.Layer, _model.WallA, _model.WallAPart },
+                x => Assert.Equal(21, x.PropertyCategories.FindCategoryByDisplayName("PELVODOR").Properties.Single().Value.ToInt32()));
         }
 
         [Fact]

@@ -20,11 +20,10 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
         {
             foreach (var item in items)
             {
-                // Descendants already includes every nested level, so recursing into it visits
-                // deeper items more than once and the same child can be yielded repeatedly.
-                if (item.Descendants.Any())
+                // Recurses level by level through Children, so each nested item is yielded once.
+                if (item.Children.Any())
                 {
-                    foreach (var child in GetChildren(item.Descendants))
+                    foreach (var child in GetChildren(item.Children))
                     {
                         if (child.IsValidModelItemForAnalysis())
                         {

@@ -223,15 +223,13 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
                             prop.AutoNumberStar++;
                         }
                     }
-                    // Children are visited even when the item itself is hidden. They go through
-                    // SetProperties, which writes the string Value formatted by ValuePattern, not
-                    // ValueObject. SetProperties does not descend further, so only direct children
-                    // are reached.
+                    // Children are visited even when the item itself is hidden. They get the same
+                    // value objects through this method, which descends to their children in turn.
                     if (item.Children != null)
                     {
                         foreach (ModelItem child in item.Children)
                         {
-                            SetProperties(child, properties);
+                            SetPropertiesByValueObject(child, properties);
                         }
                     }
                 }

@@ -13,13 +13,23 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
     public static class Utils
     {
 
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>
-        /// GetHbitmap makes a new GDI handle each call and nothing here deletes it, so every
-        /// conversion keeps one handle alive.
+        /// GetHbitmap makes a new GDI handle each call; it is deleted once the image is copied.
         /// </summary>
         public static BitmapSource ToImageSource(this System.Drawing.Bitmap bitmap)
         {
-            return Imaging.CreateBitmapSourceFromHBitmap(bitmap.GetHbitmap(), IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            IntPtr hBitmap = bitmap.GetHbitmap();
+            try
+            {
+                return Imaging.CreateBitmapSourceFromHBitmap(hBitmap, IntPtr.Zero, System.Windows.Int32Rect.Empty, BitmapSizeOptions.FromEmptyOptions());
+            }
+            finally
+            {
+                DeleteObject(hBitmap);
+            }
         }
 
         /// <summary>

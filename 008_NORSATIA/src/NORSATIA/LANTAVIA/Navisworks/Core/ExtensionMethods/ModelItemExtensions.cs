@@ -114,7 +114,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core.ExtensionMethods
             => CollectModelItemProperties(modelItems, location).Distinct(new PropertyDtoEqualityComparer()).OrderBy(x => x.Location).ThenBy(x => x.PropertyName);
 
         /// <summary>
-        /// The location argument is ignored; every item is read as Element.
+        /// Reads each item's own properties, or its parent's for the Parent location.
         /// </summary>
         private static IEnumerable<PropertyDto> CollectModelItemProperties(IEnumerable<ModelItem> modelItems, PropertyLocation location)
         {
@@ -122,7 +122,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core.ExtensionMethods
 
             foreach (ModelItem item in modelItems)
             {
-                foreach (var property in item.CollectProperties(PropertyLocation.Element))
+                foreach (var property in (location == PropertyLocation.Parent ? item.Parent : item).CollectProperties(location))
                 {
                     yield return property;
                 }
