@@ -68,8 +68,9 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels
 
         public bool Equals(PropertyViewModel other)
         {
-            // Equality is by Guid only; two items whose Guid is null are equal.
-            return Guid == other?.Guid;
+            // Equality is by Guid only; two items whose Guid is null are equal, and no item equals
+            // null.
+            return other != null && Guid == other.Guid;
         }
 
         public override int GetHashCode()
