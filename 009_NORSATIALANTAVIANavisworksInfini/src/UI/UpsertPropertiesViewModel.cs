@@ -395,9 +395,14 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                     if (MetafieldsVM != null) MetafieldsVM.ApiClassifier = _api;
                     // Segments are loaded before autofill is initialized. Loading segments sets
                     // the classifier and table through their setters, and the assigners built
-                    // later read SelectedClassifier and SelectedTable.
-                    LoadSegmentsForUser();
-                    InitAutofillAndCopy();
+                    // later read SelectedClassifier and SelectedTable. As in ViewLoaded, a failing
+                    // server call is swallowed so that it never reaches the host.
+                    try
+                    {
+                        LoadSegmentsForUser();
+                        InitAutofillAndCopy();
+                    }
+                    catch (Exception) { }
                     ProgressBar.Hide();
                 }
             }
@@ -581,11 +586,11 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
         /// </summary>
         public void ReloadInfiniBimProperties()
         {
+            bool showProgressHere = false;
             try
             {
                 if (_plugin.Visible && IsConnected)
                 {
-                    bool showProgressHere = false;
                     if (!ProgressBar.IsShown)
                     {
                         showProgressHere = true;
@@ -602,16 +607,18 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                         PropertyVm1.InfiniBimProperties = pelvodorPropNames;
                         PropertyVm2.InfiniBimProperties = pelvodorPropNames;
                     }
-                    
-                    if (showProgressHere)
-                    {
-                        ProgressBar.Hide();
-                    }
                 }
             }
             catch
             {
                 //Swallow if any current state problem
+            }
+            finally
+            {
+                if (showProgressHere)
+                {
+                    ProgressBar.Hide();
+                }
             }
 
         }
@@ -660,11 +667,11 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
         /// </summary>
         private async void CurrentSelection_Changed(object sender, EventArgs e)
         {
+            bool showProgressHere = false;
             try
             {
                 if (_plugin.Visible && IsConnected)
                 {
-                    bool showProgressHere = false;
                     if (!ProgressBar.IsShown)
                     {
                         showProgressHere = true;
@@ -677,14 +684,16 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                     _copyFromParameters = _selectedElements.CollectProperties(_copyFromParamLocations).ToList();
 
                     AutofillAndCopyVm.UpdateCopyFromProperties(_propertyDtoToPropertyViewModelsProvider.Provide(_copyFromParameters, PropertySourceType.Parameter));
-
-                    if (showProgressHere)
-                    {
-                        ProgressBar.Hide();
-                    }
                 }
             }
             catch(Exception) { }         
+            finally
+            {
+                if (showProgressHere)
+                {
+                    ProgressBar.Hide();
+                }
+            }
         }
 
         /// <summary>
