@@ -190,7 +190,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                         if ((dto.Title?.ToLowerInvariant().Contains(FilterString.ToLowerInvariant()) ?? false)
                             || (dto.FullCode?.ToLowerInvariant().Contains(FilterString.ToLowerInvariant()) ?? false) 
                             || (dto.Description?.ToLowerInvariant().Contains(FilterString.ToLowerInvariant()) ?? false)
-                            || (dto.Synonims?.ToLowerInvariant().Contains(FilterString.ToLowerInvariant()) ?? false))
+                            || (dto.Synonyms?.ToLowerInvariant().Contains(FilterString.ToLowerInvariant()) ?? false))
                         { return true; }
 
                         return false;

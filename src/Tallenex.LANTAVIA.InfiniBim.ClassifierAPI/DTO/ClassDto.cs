@@ -32,7 +32,7 @@ namespace Tallenex.LANTAVIA.InfiniBim.ClassifierAPI.DTO
         public string Description { get; set; }
 
         [JsonProperty("synonyms")]
-        public string Synonims { get; set; }
+        public string Synonyms { get; set; }
 
         [JsonProperty("locale")]        
         public string Locale { get; set; }

@@ -39,7 +39,7 @@ namespace Tallenex.LANTAVIA.InfiniBim.ClassifierAPI.DTO
         public string Description { get; set; }
 
         [JsonProperty("synonyms")]
-        public string Synonims { get; set; }
+        public string Synonyms { get; set; }
         
         /// <summary>
         /// JsonIgnore wins over JsonProperty, so Locales is never read from or written to JSON and
