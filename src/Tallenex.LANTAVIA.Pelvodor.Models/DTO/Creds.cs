@@ -18,9 +18,9 @@ namespace Tallenex.LANTAVIA.Pelvodor.Models.DTO
                 var path = Path.Combine(Path.GetTempPath(), "Lantavia.json");
                 if (File.Exists(path))
                 {
-                    var fac = new NewtonsoftJsonSerializer();
+                    var serializer = new NewtonsoftJsonSerializer();
                     var json = Encoding.UTF8.GetString(ProtectedData.Unprotect(File.ReadAllBytes(path), null, DataProtectionScope.CurrentUser));
-                    creds = fac.Deserialize<Creds>(json);
+                    creds = serializer.Deserialize<Creds>(json);
                 }
             }
             catch
@@ -36,8 +36,8 @@ namespace Tallenex.LANTAVIA.Pelvodor.Models.DTO
             try
             {
                 var path = Path.Combine(Path.GetTempPath(), "Lantavia.json");
-                var fac = new NewtonsoftJsonSerializer();
-                var json = fac.Serialize(this);
+                var serializer = new NewtonsoftJsonSerializer();
+                var json = serializer.Serialize(this);
                 // Encrypted with the current user's key, so other users cannot read the file.
                 File.WriteAllBytes(path, ProtectedData.Protect(Encoding.UTF8.GetBytes(json), null, DataProtectionScope.CurrentUser));
             }
