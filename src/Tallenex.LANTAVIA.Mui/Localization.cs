@@ -103,10 +103,10 @@ namespace Tallenex.LANTAVIA.Mui
 
 		static string GetStringFromResource(string name, string resourceName)
 		{
-			LocalizationResourceManager man = GetManager(resourceName);
-			if (man != null)
+			LocalizationResourceManager manager = GetManager(resourceName);
+			if (manager != null)
 			{
-				return man.GetString(name);
+				return manager.GetString(name);
 			}
 			return null;
 		}

@@ -26,10 +26,10 @@ namespace Tallenex.LANTAVIA.Mui
 		/// </summary>
 		public LocalizationResourceManager(string resourceName, Assembly assembly, CultureInfo culture)
 		{
-			string defualtNamespace = assembly.GetName().Name;
+			string defaultNamespace = assembly.GetName().Name;
 			if (_resourceManager == null)
 			{
-				TryInitResourceManager(defualtNamespace + ".Resources." + resourceName + "." + resourceName + ".MuiResource", assembly);
+				TryInitResourceManager(defaultNamespace + ".Resources." + resourceName + "." + resourceName + ".MuiResource", assembly);
 			}
 			if (_resourceManager == null)
 			{
@@ -45,7 +45,7 @@ namespace Tallenex.LANTAVIA.Mui
 			string assemblyProduct = ((AssemblyProductAttribute)Attribute.GetCustomAttribute(assembly, typeof(AssemblyProductAttribute))).Product;
 			string[] namespaces =
 			{
-				defualtNamespace,assemblyTitle,assemblyProduct
+				defaultNamespace,assemblyTitle,assemblyProduct
 			};
 			foreach (string ns in namespaces)
 			{

@@ -9,41 +9,41 @@ namespace Tallenex.LANTAVIA.Mui.Utils
 		{
 			// Never started; a new thread carries the default culture, not this thread's changed
 			// one.
-			var thd = new Thread(EmptyAsyncMethod);
+			var thread = new Thread(EmptyThreadStart);
 
-			Thread.CurrentThread.CurrentCulture = thd.CurrentCulture;
-			Thread.CurrentThread.CurrentUICulture = thd.CurrentUICulture;
+			Thread.CurrentThread.CurrentCulture = thread.CurrentCulture;
+			Thread.CurrentThread.CurrentUICulture = thread.CurrentUICulture;
 		}
 
 		public static void SetEnglishDecimalNumberFormat()
 		{
 			// Clone gives a writable copy; assigning NumberFormat on a read-only culture throws.
-			var cultr = GetOriginalCulture().Clone() as CultureInfo;
+			var culture = GetOriginalCulture().Clone() as CultureInfo;
 			// Other number settings come from the invariant culture, not the original one.
-			var nmbrfrmt = new NumberFormatInfo();
-			nmbrfrmt.CurrencyDecimalSeparator = ".";
-			nmbrfrmt.CurrencyGroupSeparator = ",";
-			nmbrfrmt.NumberDecimalSeparator = ".";
-			nmbrfrmt.NumberGroupSeparator = ",";
-			nmbrfrmt.PercentDecimalSeparator = ".";
-			nmbrfrmt.PercentGroupSeparator = ",";
-			cultr.NumberFormat = nmbrfrmt;
+			var numberFormat = new NumberFormatInfo();
+			numberFormat.CurrencyDecimalSeparator = ".";
+			numberFormat.CurrencyGroupSeparator = ",";
+			numberFormat.NumberDecimalSeparator = ".";
+			numberFormat.NumberGroupSeparator = ",";
+			numberFormat.PercentDecimalSeparator = ".";
+			numberFormat.PercentGroupSeparator = ",";
+			culture.NumberFormat = numberFormat;
 
-			Thread.CurrentThread.CurrentCulture = cultr;
+			Thread.CurrentThread.CurrentCulture = culture;
 		}
 
 		public static CultureInfo GetOriginalCulture()
 		{
-			var thd = new Thread(EmptyAsyncMethod);
-			return thd.CurrentCulture;
+			var thread = new Thread(EmptyThreadStart);
+			return thread.CurrentCulture;
 		}
 
 		public static CultureInfo GetOriginalUICulture()
 		{
-			var thd = new Thread(EmptyAsyncMethod);
-			return thd.CurrentUICulture;
+			var thread = new Thread(EmptyThreadStart);
+			return thread.CurrentUICulture;
 		}
 
-		static void EmptyAsyncMethod() { }
+		static void EmptyThreadStart() { }
 	}
 }
