@@ -342,7 +342,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
             SetPropertyCommand = new RelayCommandWithRS(ExecuteSetProperties, CanExecuteSetProperties);
             RefreshSearch = new GenericCommand(ExecuteRefreshSearch, "RefreshSearch");
             Application.ActiveDocument.CurrentSelection.Changed += CurrentSelection_Changed;
-            _eventAggregator.GetEvent<AutofillAndCopyValueSelectedPropertyChangedCheckForDuplicatinEvent>().Subscribe(CheckForSamePropertyEvent);
+            _eventAggregator.GetEvent<AutofillAndCopyValueSelectedPropertyChangedCheckForDuplicationEvent>().Subscribe(CheckForSamePropertyEvent);
         }
 
         /// <summary>
@@ -384,14 +384,14 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
             LoginMainView loginView = new LoginMainView(loginVM);
             if (loginView.ShowDialog() == true)
             {
-                // A null ApiClasifier after OK leaves _api null and IsConnected unchanged, so the
+                // A null ApiClassifier after OK leaves _api null and IsConnected unchanged, so the
                 // panel stays disconnected.
-                _api = (loginView.DataContext as LoginMainViewViewModel)?.ApiClasifier;
+                _api = (loginView.DataContext as LoginMainViewViewModel)?.ApiClassifier;
                 if (_api != null)
                 {
                     ProgressBar.Show(Localization.GetString("messageProcessingData", "Processing data..."), true);
                     IsConnected = true;
-                    _api = (loginView.DataContext as LoginMainViewViewModel)?.ApiClasifier;
+                    _api = (loginView.DataContext as LoginMainViewViewModel)?.ApiClassifier;
                     if (MetafieldsVM != null) MetafieldsVM.ApiClassifier = _api;
                     // Segments are loaded before autofill is initialized. Loading segments sets
                     // the classifier and table through their setters, and the assigners built

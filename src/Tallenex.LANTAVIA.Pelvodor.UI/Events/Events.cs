@@ -49,7 +49,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.Events
     /// <summary>
     /// A target property was chosen; the same property chosen twice is to be flagged.
     /// </summary>
-    public class AutofillAndCopyValueSelectedPropertyChangedCheckForDuplicatinEvent : PubSubEvent
+    public class AutofillAndCopyValueSelectedPropertyChangedCheckForDuplicationEvent : PubSubEvent
     {
     }
 

@@ -70,7 +70,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels
                     _autofillAndCopyEntry.PropertyId = _selectedProperty.Guid;
                     _autofillAndCopyEntry.PropertyName = _selectedProperty.Name;
 
-                    _eventAggregator.GetEvent<Events.AutofillAndCopyValueSelectedPropertyChangedCheckForDuplicatinEvent>().Publish();
+                    _eventAggregator.GetEvent<Events.AutofillAndCopyValueSelectedPropertyChangedCheckForDuplicationEvent>().Publish();
                 }
             }
         }

@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels
 {
-    public class PropertyViewModel : BindableBase, IHierachicalVieModel, IEquatable<PropertyViewModel>
+    public class PropertyViewModel : BindableBase, IHierarchicalViewModel, IEquatable<PropertyViewModel>
     {
 
         #region Private variables

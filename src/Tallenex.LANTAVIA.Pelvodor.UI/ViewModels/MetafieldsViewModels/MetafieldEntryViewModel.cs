@@ -119,7 +119,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels.MetafieldsViewModels
 
                     // Other entries listen for this event to look for the same property chosen
                     // twice.
-                    _eventAggregator.GetEvent<Events.AutofillAndCopyValueSelectedPropertyChangedCheckForDuplicatinEvent>().Publish();
+                    _eventAggregator.GetEvent<Events.AutofillAndCopyValueSelectedPropertyChangedCheckForDuplicationEvent>().Publish();
                 }
             }
         }
@@ -136,7 +136,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels.MetafieldsViewModels
                     _entryConfig.PropertyAdditionalId = _selectedPropertyAdditional.Guid;
                     _entryConfig.PropertyAdditionalName = _selectedPropertyAdditional.Name;
 
-                    _eventAggregator.GetEvent<Events.AutofillAndCopyValueSelectedPropertyChangedCheckForDuplicatinEvent>().Publish();
+                    _eventAggregator.GetEvent<Events.AutofillAndCopyValueSelectedPropertyChangedCheckForDuplicationEvent>().Publish();
                 }
             }
         }
@@ -211,7 +211,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels.MetafieldsViewModels
                 SetMetafieldValue();
 
             var source = properties != null
-                ? new List<PropertyViewModel>(new List<PropertyViewModel>(properties).Select(x => x))
+                ? new List<PropertyViewModel>(properties)
                 : null;
 
             if (source != null)
@@ -224,7 +224,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels.MetafieldsViewModels
             // A second list holds the same items, so the two selectors do not share one collection
             // instance.
             _propertiesAdditional = source != null
-                ? new List<PropertyViewModel>(new List<PropertyViewModel>(source).Select(x => x)) 
+                ? new List<PropertyViewModel>(source) 
                 : null;
 
             if (_properties != null)
@@ -345,7 +345,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels.MetafieldsViewModels
             PropertiesAdditional = null;
 
             var source = properties != null
-                ? new List<PropertyViewModel>(new List<PropertyViewModel>(properties).Select(x => x))
+                ? new List<PropertyViewModel>(properties)
                 : null;
 
             if (source != null)
@@ -354,7 +354,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels.MetafieldsViewModels
             }
 
             Properties = source;
-            PropertiesAdditional = source != null ? new List<PropertyViewModel>(new List<PropertyViewModel>(source).Select(x => x)) : null;
+            PropertiesAdditional = source != null ? new List<PropertyViewModel>(source) : null;
 
             if (Properties != null)
             {

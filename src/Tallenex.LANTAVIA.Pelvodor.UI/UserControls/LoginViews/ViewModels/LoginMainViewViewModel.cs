@@ -14,7 +14,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.UserControls.LoginViews.ViewModels
     {
         private string _apiEndPoint;
 
-        private Api _apiClasifier;
+        private Api _apiClassifier;
 
         private bool _rememberMe;
         private string _email;
@@ -26,10 +26,10 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.UserControls.LoginViews.ViewModels
         #region Properties
 
 
-        public Api ApiClasifier
+        public Api ApiClassifier
         {
-            get { return _apiClasifier; }
-            set { _apiClasifier = value; }
+            get { return _apiClassifier; }
+            set { _apiClassifier = value; }
         }
         public bool RememberMe
         {
@@ -93,18 +93,18 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.UserControls.LoginViews.ViewModels
             ErrorMessageVisible = Visibility.Collapsed;
             try
             {
-                _apiClasifier = Api.Authenticate(_apiEndPoint, _email, (obj as PasswordBox)?.Password);
-                if (_apiClasifier != null)
+                _apiClassifier = Api.Authenticate(_apiEndPoint, _email, (obj as PasswordBox)?.Password);
+                if (_apiClassifier != null)
                 {
                     var lantaviaFilePath = Path.Combine(Path.GetTempPath(), "Lantavia.json");
                     if (_rememberMe)
                     {
-                        var creadsNew = new Creds
+                        var newCreds = new Creds
                         {
                             Eml = Email,
                             Ky = (obj as PasswordBox)?.Password
                         };
-                        creadsNew.WriteCreds();
+                        newCreds.WriteCreds();
                     }
                     else
                     {
@@ -125,13 +125,13 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.UserControls.LoginViews.ViewModels
 
         private bool CanExecuteConnectCommand(object obj)
         {
-            var creedentialsValid = false;
+            var credentialsValid = false;
             try
             {
-                creedentialsValid = !string.IsNullOrWhiteSpace(_email) && _password != null && _password.Length > 0;
+                credentialsValid = !string.IsNullOrWhiteSpace(_email) && _password != null && _password.Length > 0;
             }
             catch { }
-            return creedentialsValid;
+            return credentialsValid;
         }
     }
 }
