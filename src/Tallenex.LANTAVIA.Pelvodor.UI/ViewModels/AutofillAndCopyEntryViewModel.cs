@@ -296,7 +296,7 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels
             {
                 // Throws if a selection for the active type is null; the catch then returns null,
                 // and the caller adds that null to the configuration.
-                AutofillAndCopyEntry a = new AutofillAndCopyEntry()
+                AutofillAndCopyEntry entry = new AutofillAndCopyEntry()
                 {
                     AssignmentType = _assignmentType,
                     PropertyId = SelectedProperty.Guid,
@@ -307,17 +307,17 @@ namespace Tallenex.LANTAVIA.Pelvodor.UI.ViewModels
                 switch (AssignmentType)
                 {
                     case PropertyAssignmentType.AutoFillValue:
-                        a.PropertySource = _selectedCustomProperty.PropertySource;
-                        a.CopyFromPropertyId = _selectedCustomProperty.Guid;
-                        a.CopyFromPropertyValue = _selectedCustomProperty.Name;
+                        entry.PropertySource = _selectedCustomProperty.PropertySource;
+                        entry.CopyFromPropertyId = _selectedCustomProperty.Guid;
+                        entry.CopyFromPropertyValue = _selectedCustomProperty.Name;
                         break;
                     case PropertyAssignmentType.CopyValue:
-                        a.PropertySource = _selectedCopyFromProperty.PropertySource;
-                        a.CopyFromPropertyId = _selectedCopyFromProperty.Guid;
-                        a.CopyFromPropertyValue = _selectedCopyFromProperty.Name;
+                        entry.PropertySource = _selectedCopyFromProperty.PropertySource;
+                        entry.CopyFromPropertyId = _selectedCopyFromProperty.Guid;
+                        entry.CopyFromPropertyValue = _selectedCopyFromProperty.Name;
                         break;
                 }
-                return a;
+                return entry;
             }
             catch
             {
