@@ -4,7 +4,7 @@ using System.Linq;
 using Tallenex.LANTAVIA.CommonInterfaces;
 using Tallenex.LANTAVIA.CommonInterfaces.Repositories;
 using Tallenex.LANTAVIA.CommonInterfaces.Repositories.Implementations;
-using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implemantations;
+using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implementations;
 using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Interfaces;
 using Tallenex.LANTAVIA.Pelvodor.Models.DTO;
 using Tallenex.LANTAVIA.Utilities.SerializationUtils;

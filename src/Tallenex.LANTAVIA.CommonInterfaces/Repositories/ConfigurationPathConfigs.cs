@@ -1,7 +1,7 @@
 using Tallenex.LANTAVIA.CommonInterfaces.BaseClasses;
 using Tallenex.LANTAVIA.CommonInterfaces.Repositories.Interfaces;
 using Tallenex.LANTAVIA.CommonInterfaces.Utils;
-using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implemantations;
+using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implementations;
 using Tallenex.Repository.Repositories.Implementations;
 using Tallenex.Repository.Repositories.Interfaces;
 using System.IO;

@@ -3,7 +3,7 @@ using Tallenex.LANTAVIA.CommonInterfaces.Repositories.Interfaces;
 using Tallenex.LANTAVIA.Utilities.SerializationUtils;
 using Tallenex.LANTAVIA.CommonInterfaces.Utils;
 using System.Xml.Serialization;
-using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implemantations;
+using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implementations;
 using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Interfaces;
 using Tallenex.Repository.Repositories.Implementations;
 using Tallenex.LANTAVIA.CommonInterfaces.BaseClasses;

@@ -1,6 +1,6 @@
 using Tallenex.LANTAVIA.CommonInterfaces.Repositories.Interfaces;
 using Tallenex.LANTAVIA.CommonInterfaces.Utils;
-using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implemantations;
+using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implementations;
 using Tallenex.Repository.Repositories.Implementations;
 using System.Windows;
 using System.Windows.Forms;

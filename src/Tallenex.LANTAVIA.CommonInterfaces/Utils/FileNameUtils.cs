@@ -54,7 +54,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.Utils
         /// Shows dialog with info about invalid files
         /// </summary>
         /// <param name="invalidFileNames">Invalid files descriptions</param>
-        public static void ShowInvalidFilesMassage(List<string> invalidFileNames)
+        public static void ShowInvalidFilesMessage(List<string> invalidFileNames)
         {
             // Expects at least one entry; an empty list makes invalidFileNames[0] throw.
             MessageBox.Show(string.Format(Mui.Localization.GetString("globalMessageFileNamesAreInvalid")

@@ -6,7 +6,7 @@ using Tallenex.LANTAVIA.CommonInterfaces.Utils;
 using Tallenex.LANTAVIA.Utilities;
 using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Interfaces;
 
-namespace Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implemantations
+namespace Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implementations
 {
 	/// <summary>
 	/// Full XML file reader - tries to instantiate it's generic type from XML file

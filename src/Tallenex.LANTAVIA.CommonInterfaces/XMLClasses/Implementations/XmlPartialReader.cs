@@ -9,7 +9,7 @@ using Tallenex.LANTAVIA.CommonInterfaces.Utils;
 using Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Interfaces;
 
 
-namespace Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implemantations
+namespace Tallenex.LANTAVIA.CommonInterfaces.XMLClasses.Implementations
 {
     /// <summary>
     /// Partial XML file reader - tries to instantiate generic type from XML file silmply by finding attr. value from defined path in document

@@ -9,7 +9,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.Comparers
     /// Natural-order comparer. Numeric runs are compared by value and text runs case-insensitively
     /// in the invariant culture. TreeNode items are compared by their Text.
     /// </summary>
-    public class AlphanumComparatorIvariantCultureInfo<T> : IComparer<T>
+    public class AlphanumComparatorInvariantCultureInfo<T> : IComparer<T>
     {
         public int Compare(T x, T y)
         {
