@@ -151,7 +151,7 @@ namespace LANTAVIA.Tests.CommonInterfaces
 
             Assert.Equal(2, files.Configurations.Count());
             Assert.Equal("B", files.GetDefaultConfig().Item.ConfigurationName);
-            Assert.Equal("B", files.GetDefaultConfiggg().ConfigurationName);
+            Assert.Equal("B", files.GetDefaultConfigItem().ConfigurationName);
 
             files.DefaultConfigInfo.ConfigurationName = "missing";
             Assert.NotNull(files.GetDefaultConfig());

@@ -106,7 +106,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.Repositories
             }
         }
 
-        public T GetDefaultConfiggg()
+        public T GetDefaultConfigItem()
         {
             try
             {

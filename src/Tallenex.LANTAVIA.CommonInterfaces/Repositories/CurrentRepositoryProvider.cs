@@ -167,7 +167,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.Repositories
         /// </summary>
         public List<T> GetObjectsFromPath<T>(bool useCanDeserializeToCheck = false)
         {
-            var l = new List<T>();
+            var objects = new List<T>();
             try
             {
                 if (Directory.Exists(_path))
@@ -184,7 +184,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.Repositories
                                 var obj = (T)Serializer.DeserializeXml(typeof(T), path, useCanDeserializeToCheck, false);
 
                                 if (obj != null)
-                                    l.Add(obj);
+                                    objects.Add(obj);
                             }
                             catch { }
                         }
@@ -192,12 +192,12 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.Repositories
             }
             catch { }
 
-            return l;
+            return objects;
         }
 
         public List<DeserializedObjectFromFile<T>> GetObjectsAndFileInfoFromPath<T>(bool useCanDeserializeToCheck = false)
         {
-            var l = new List<DeserializedObjectFromFile<T>>();
+            var objects = new List<DeserializedObjectFromFile<T>>();
             try
             {
                 if (Directory.Exists(_path))
@@ -221,7 +221,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.Repositories
                                 var obj = (T)Serializer.DeserializeXml(typeof(T), path, useCanDeserializeToCheck, false);
 
                                 if (obj != null)
-                                    l.Add(new DeserializedObjectFromFile<T>(obj, path));
+                                    objects.Add(new DeserializedObjectFromFile<T>(obj, path));
                             }
                             catch { }
                         }
@@ -230,7 +230,7 @@ namespace Tallenex.LANTAVIA.CommonInterfaces.Repositories
             }
             catch {}
 
-            return l;
+            return objects;
         }
 
         /// <summary>
