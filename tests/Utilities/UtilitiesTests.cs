@@ -74,21 +74,21 @@ namespace LANTAVIA.Tests.Utilities
             Assert.Equal("fallback", ConfigAppDomain.GetValue("lantavia.tests.unset", "fallback"));
 
             var component = new Component();
-            Assert.Equal("", ConfigAppDomain.GetHelpAdress(component));
+            Assert.Equal("", ConfigAppDomain.GetHelpAddress(component));
 
             component.Parameters.Add(new ComponentParameter { Key = "AppGuid", Value = "app-1" });
-            Assert.Equal("", ConfigAppDomain.GetHelpAdress(component));
+            Assert.Equal("", ConfigAppDomain.GetHelpAddress(component));
 
             ConfigAppDomain.SetValue("app-1HelpUrl", "http://localhost/help");
-            Assert.Equal("http://localhost/help", ConfigAppDomain.GetHelpAdress(component));
+            Assert.Equal("http://localhost/help", ConfigAppDomain.GetHelpAddress(component));
         }
 
         [Fact]
         public void AlphanumComparers_SortNumbersByValue()
         {
             Assert.Equal(new[] { "item2", "item10" }, new[] { "item10", "item2" }.OrderBy(x => x, new AlphanumComparatorFast<string>()));
-            Assert.Equal(new[] { "2.5", "10" }, new[] { "10", "2.5" }.OrderBy(x => x, new AlphanumComparatorIvariantCultureInfo<string>()));
-            Assert.Equal(new[] { "a2", "B10" }, new[] { "B10", "a2" }.OrderBy(x => x, new AlphanumComparatorIvariantCultureInfo<string>()));
+            Assert.Equal(new[] { "2.5", "10" }, new[] { "10", "2.5" }.OrderBy(x => x, new AlphanumComparatorInvariantCultureInfo<string>()));
+            Assert.Equal(new[] { "a2", "B10" }, new[] { "B10", "a2" }.OrderBy(x => x, new AlphanumComparatorInvariantCultureInfo<string>()));
         }
 
         [Fact]

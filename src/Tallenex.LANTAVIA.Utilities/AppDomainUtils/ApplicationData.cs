@@ -387,7 +387,7 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
         public static void SerializeXml(object oSerializationObject, string sFileName)
         {
             // An existing file is deleted first, so the serialisation always writes a fresh file.
-            string LocalFileName = ApplicationData.GetFileName((string)sFileName, true);
+            string LocalFileName = ApplicationData.GetFileName(sFileName, true);
             Serializer.SerializeXml(oSerializationObject, LocalFileName);
         }
 
@@ -410,7 +410,7 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
                 }
             }
             // Any existing file is deleted before the write.
-            string file = ApplicationData.GetFullPath(folder1, (string)sFileName, ApplicationData.FileExistsAction.Delete);
+            string file = ApplicationData.GetFullPath(folder1, sFileName, ApplicationData.FileExistsAction.Delete);
             Serializer.SerializeXml(oSerializationObject, file);
         }
 
@@ -418,14 +418,14 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
         {
             // GetFileName with true deletes the file itself. The DeleteFile call that follows then
             // runs on a path that no longer exists.
-            InputOutputUtilities.DeleteFile(ApplicationData.GetFileName((string)sFileName, true));
+            InputOutputUtilities.DeleteFile(ApplicationData.GetFileName(sFileName, true));
         }
 
         public static object DeserializeXml(Type oSerializationClass, string sFileName)
         {
             // Passing false means a missing file gives null rather than an exception. The folders
             // are still created as a side effect.
-            string LocalFileName = ApplicationData.GetFileName((string)sFileName, false);
+            string LocalFileName = ApplicationData.GetFileName(sFileName, false);
             if (File.Exists(LocalFileName))
             {
                 return Serializer.DeserializeXml(oSerializationClass, LocalFileName, false, false);
@@ -440,7 +440,7 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
         {
             string folder = Path.Combine(productFolder, subProductFolder);
             string localFileName = ApplicationData.GetFullPath(
-                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), folder), (string)sFileName,
+                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), folder), sFileName,
                 ApplicationData.FileExistsAction.None);
             if (File.Exists(localFileName))
             {
@@ -456,7 +456,7 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
         {
             string folder = Path.Combine(productFolder, subProductFolder);
             string localFileName = ApplicationData.GetFullPath(
-                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), folder), (string)sFileName,
+                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), folder), sFileName,
                 ApplicationData.FileExistsAction.None);
             return localFileName;
         }
@@ -611,7 +611,7 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
         {
             try
             {
-                string LocalFileName = ApplicationData.GetFileName((string)sFileName, false);
+                string LocalFileName = ApplicationData.GetFileName(sFileName, false);
                 if (File.Exists(LocalFileName))
                 {
                     return Serializer.DeserializeXml(oSerializationClass, LocalFileName, false, false);
@@ -641,7 +641,7 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
         
         public static string GetFilePath(string sFileName)
         {
-            string LocalFileName = ApplicationData.GetFileName((string)sFileName, false);
+            string LocalFileName = ApplicationData.GetFileName(sFileName, false);
            
             return LocalFileName;
         }

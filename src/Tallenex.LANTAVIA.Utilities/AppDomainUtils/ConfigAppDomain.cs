@@ -13,14 +13,14 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
         public static string SmartDockVendorPanelNameDomainKey = "SmartDockVendorPanelName";
         public static string SmartDockVendorDomainKey = "SmartDockVendorDomainValue";
 
-        public static string GetComponentLibaryPathToMetricOrImperial()
+        public static string GetComponentLibraryPathToMetricOrImperial()
         {
-            // Reads a different key from the one SetComponentLibaryPath writes, so a value stored
+            // Reads a different key from the one SetComponentLibraryPath writes, so a value stored
             // by that setter is not returned here; the result is empty until "LibraryPathFull" is
             // set by another caller.
             return GetValue("PelreLiaRevitBidExtentions.LibraryPathFull", "").ToString();
         }
-        public static void SetComponentLibaryPath(string path)
+        public static void SetComponentLibraryPath(string path)
         {
             try
             {
@@ -30,13 +30,13 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
         }
 
 
-        public static string GetComponentLibaryPath()
+        public static string GetComponentLibraryPath()
         {
             return GetValue("PelreLiaRevitBidExtentions.LibraryPath", "").ToString();
         }
 
         
-        public static void SetComponentLibaryPathDomain(string path)
+        public static void SetComponentLibraryPathDomain(string path)
         {
             try
             {
@@ -46,7 +46,7 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
         }
 
         
-        public static string GetComponentLibaryPathDomain()
+        public static string GetComponentLibraryPathDomain()
         {
             try
             {
@@ -82,7 +82,7 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
             catch { }
         }
 
-        public static string GetValue(string code, string defaulValue)
+        public static string GetValue(string code, string defaultValue)
         {
             try
             {
@@ -92,10 +92,10 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
                 if (obj != null)
                     return obj.ToString();
                 else
-                    return defaulValue;
+                    return defaultValue;
             }
             catch { }
-            return defaulValue;
+            return defaultValue;
         }
 
         public static void InitAppDomain(
@@ -179,11 +179,11 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
         
 
 
-        public static void SetComponentProgramDataForlder(string programDataForlder)
+        public static void SetComponentProgramDataFolder(string programDataFolder)
         {
-            SetValue("PelreLiaRevitBidExtentions.ProgramDataForlder", programDataForlder);
+            SetValue("PelreLiaRevitBidExtentions.ProgramDataForlder", programDataFolder);
         }
-        public static string GetComponentProgramDataForlder()
+        public static string GetComponentProgramDataFolder()
         {
             return GetValue("PelreLiaRevitBidExtentions.ProgramDataForlder", "").ToString();
         }
@@ -234,20 +234,20 @@ namespace Tallenex.LANTAVIA.Utilities.AppDomainUtils
         }
        
 
-        public static string GetHelpAdress(Component component) 
+        public static string GetHelpAddress(Component component) 
         {
             try
             {
                 // The per-application help address is stored under the AppGuid value with
                 // "HelpUrl" appended, e.g. a guid "abc" reads key "abcHelpUrl".
-                var ap = component.Parameters.Find(x => x.Key == "AppGuid");
+                var appGuid = component.Parameters.Find(x => x.Key == "AppGuid");
                 // A missing, empty or whitespace AppGuid skips the lookup, and a blank stored
                 // address is treated as unset; both cases return an empty string.
-                if (ap != null && !string.IsNullOrWhiteSpace(ap.Value))
+                if (appGuid != null && !string.IsNullOrWhiteSpace(appGuid.Value))
                 {
-                    var str = GetValue($"{ap.Value}HelpUrl", "");
-                    if (!string.IsNullOrWhiteSpace(str))
-                        return str;
+                    var helpUrl = GetValue($"{appGuid.Value}HelpUrl", "");
+                    if (!string.IsNullOrWhiteSpace(helpUrl))
+                        return helpUrl;
                 }
                 
             }

@@ -11,14 +11,14 @@ namespace Tallenex.LANTAVIA.Utilities.Comparers
     /// </summary>
     public class AlphanumComparatorFast<T>: IComparer<T>
     {
-        private bool _digisAreAlwaysPossitive;
+        private bool _digitsAreAlwaysPositive;
         
         /// <summary>
         /// When the flag is true, numeric chunks compare by absolute value, so "-5" and "5" tie.
         /// </summary>
-        public AlphanumComparatorFast(bool cosiderAllDigitsAsPossitive = false)
+        public AlphanumComparatorFast(bool considerAllDigitsAsPositive = false)
         {
-            _digisAreAlwaysPossitive = cosiderAllDigitsAsPossitive;
+            _digitsAreAlwaysPositive = considerAllDigitsAsPositive;
         }
 
         public int Compare(T x, T y)
@@ -118,7 +118,7 @@ namespace Tallenex.LANTAVIA.Utilities.Comparers
                             // "99999999999", falls back to Double.
                             if (Int32.TryParse(str1, out int1) && Int32.TryParse(str2, out int2))
                             {
-                                if (_digisAreAlwaysPossitive)
+                                if (_digitsAreAlwaysPositive)
                                 {
                                     int1 = SystemMath.Abs(int1);
                                     int2 = SystemMath.Abs(int2);
@@ -127,7 +127,7 @@ namespace Tallenex.LANTAVIA.Utilities.Comparers
                             }
                             else if (Double.TryParse(str1, out double1) && Double.TryParse(str2, out double2))
                             {
-                                if (_digisAreAlwaysPossitive)
+                                if (_digitsAreAlwaysPositive)
                                 {
                                     double1 = SystemMath.Abs(double1);
                                     double2 = SystemMath.Abs(double2);

@@ -12,7 +12,7 @@ namespace Tallenex.LANTAVIA.Utilities.Comparers
     /// doubles, and text chunks compare case-insensitively under the invariant culture. There is no
     /// absolute-value option.
     /// </summary>
-    public class AlphanumComparatorIvariantCultureInfo<T> : IComparer<T>
+    public class AlphanumComparatorInvariantCultureInfo<T> : IComparer<T>
     {
         public int Compare(T x, T y)
         {
