@@ -103,7 +103,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
                         Progress.SetComment("");
                         // Progress switches back to its indeterminate mode once every item has
                         // been visited.
-                        Progress.ProgressMargue();
+                        Progress.ProgressMarquee();
                     }
                 }
             }

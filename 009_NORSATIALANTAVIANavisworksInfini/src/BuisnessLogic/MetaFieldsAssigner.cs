@@ -97,7 +97,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
                     if (Progress.IsShown)
                     {
                         Progress.SetComment("");
-                        Progress.ProgressMargue();
+                        Progress.ProgressMarquee();
                     }
                 }
 

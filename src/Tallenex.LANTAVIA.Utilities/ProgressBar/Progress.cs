@@ -92,7 +92,7 @@ namespace Tallenex.LANTAVIA.ProgressBar
         /// <summary>
         /// Back to an indeterminate bar.
         /// </summary>
-        public static void ProgressMargue()
+        public static void ProgressMarquee()
         {
             Update(() => _bar.Style = ProgressBarStyle.Marquee);
         }

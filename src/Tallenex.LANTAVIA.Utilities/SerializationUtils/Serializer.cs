@@ -12,7 +12,7 @@ namespace Tallenex.LANTAVIA.Utilities.SerializationUtils
 {
 	public class Serializer
 	{
-		public static void SerilizeIntoToolAppFolder(object oSerializationObject, string sFileName, string productFolder, string subProductFolder)
+		public static void SerializeIntoToolAppFolder(object oSerializationObject, string sFileName, string productFolder, string subProductFolder)
 		{
 			string fullPathFolder = Path.Combine(productFolder, subProductFolder);
 			// Roaming ApplicationData of the current user, despite the variable name.
@@ -300,7 +300,7 @@ namespace Tallenex.LANTAVIA.Utilities.SerializationUtils
 		/// Like DeserializeXml, but the caught exception is handed back through the ref parameter;
 		/// it is left unchanged on success.
 		/// </summary>
-		public static object DeserializeXmlAndCatchExeption(Type oSerializationClass, string sFileName, ref Exception exeption)
+		public static object DeserializeXmlAndCatchException(Type oSerializationClass, string sFileName, ref Exception exception)
 		{
 			try
 			{
@@ -324,12 +324,12 @@ namespace Tallenex.LANTAVIA.Utilities.SerializationUtils
 			}
 			catch (Exception er)
 			{
-				exeption = er;
+				exception = er;
 			}
 			return null;
 		}
 
-		public static object DeserializeXml1(string s, Type oSerializationClass)
+		public static object DeserializeXmlWithoutCheck(string s, Type oSerializationClass)
 		{
 
 			try

@@ -133,7 +133,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
                 if (Progress.IsShown)
                 {
                     Progress.SetComment("");
-                    Progress.ProgressMargue();
+                    Progress.ProgressMarquee();
                 }
             }
         }
@@ -564,7 +564,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
                     if (Progress.IsShown)
                     {
                         Progress.SetComment("");
-                        Progress.ProgressMargue();
+                        Progress.ProgressMarquee();
                     }
                 }
             }

@@ -106,7 +106,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core.ExtensionMethods
             if (Tallenex.LANTAVIA.ProgressBar.Progress.IsShown)
             {
                 Tallenex.LANTAVIA.ProgressBar.Progress.SetComment("");
-                Tallenex.LANTAVIA.ProgressBar.Progress.ProgressMargue();
+                Tallenex.LANTAVIA.ProgressBar.Progress.ProgressMarquee();
             }
         }
 
