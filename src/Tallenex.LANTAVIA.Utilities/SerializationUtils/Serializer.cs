@@ -15,15 +15,14 @@ namespace Tallenex.LANTAVIA.Utilities.SerializationUtils
 		public static void SerializeIntoToolAppFolder(object oSerializationObject, string sFileName, string productFolder, string subProductFolder)
 		{
 			string fullPathFolder = Path.Combine(productFolder, subProductFolder);
-			// Roaming ApplicationData of the current user, despite the variable name.
-			string commonAppData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-			string toolFolder = Path.Combine(commonAppData, fullPathFolder);
+			string userAppData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+			string toolFolder = Path.Combine(userAppData, fullPathFolder);
 			if (!Directory.Exists(toolFolder))
 			{
 				// Splits only on backslash, so folder names using forward slashes are created as a
 				// single segment.
 				string[] folders = fullPathFolder.Split('\\');
-				string path = commonAppData;
+				string path = userAppData;
 				for (int i = 0; i <= folders.Length - 1; i++)
 				{
 					path = path + "\\" + folders[i];
@@ -43,8 +42,8 @@ namespace Tallenex.LANTAVIA.Utilities.SerializationUtils
 		public static object DeserializeFromToolAppFolder(Type oSerializationClass, string sFileName, string productFolder, string subProductFolder)
 		{
 			string fullPathFolder = Path.Combine(productFolder, subProductFolder);
-			string commonAppData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
-			string toolFolder = Path.Combine(commonAppData, fullPathFolder);
+			string userAppData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+			string toolFolder = Path.Combine(userAppData, fullPathFolder);
 			string xmlSettingsPath = GetFullPath(toolFolder, sFileName, false);
 			if (File.Exists(xmlSettingsPath))
 			{
