@@ -56,11 +56,11 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
         {
             var selection = Application.ActiveDocument.CurrentSelection;
 
-            var selectedItems = FlatenModelItems(selection.SelectedItems);
+            var selectedItems = FlattenModelItems(selection.SelectedItems);
 
             return selectedItems;
         }
-        public static List<ModelItem> FlatenModelItems(this IEnumerable<ModelItem> items)
+        public static List<ModelItem> FlattenModelItems(this IEnumerable<ModelItem> items)
         {
             // Membership is decided by ModelItemByInfoEquality rather than reference, so each item
             // is expanded at most once and repeats are dropped.
@@ -73,7 +73,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
                     collectedItems.Add(item);
                     if (item.Descendants.Any())
                     {
-                        FlatenModelItems(item.Descendants, collectedItems);
+                        FlattenModelItems(item.Descendants, collectedItems);
                     }
                 }
             }
@@ -85,7 +85,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
         /// <summary>
         /// Shares the caller's set, so items already collected are not expanded again.
         /// </summary>
-        public static void FlatenModelItems(IEnumerable<ModelItem> items, HashSet<ModelItem> collectedItems)
+        public static void FlattenModelItems(IEnumerable<ModelItem> items, HashSet<ModelItem> collectedItems)
         {
             foreach (ModelItem item in items)
             {
@@ -94,7 +94,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
                     collectedItems.Add(item);
                     if (item.Descendants.Any())
                     {
-                        FlatenModelItems(item.Descendants, collectedItems);
+                        FlattenModelItems(item.Descendants, collectedItems);
                     }
                 }
             }

@@ -29,10 +29,10 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
         /// <returns>Nothing</returns>
         public void UpsertParameter(string TabName, string param, string value)
         {
-            DocumentCurrentSelection curselmodelitem = Autodesk.Navisworks.Api.Application.ActiveDocument.CurrentSelection;
+            DocumentCurrentSelection currentSelection = Autodesk.Navisworks.Api.Application.ActiveDocument.CurrentSelection;
             InwOpState10 oState = ComApiBridge.State;
 
-            foreach (ModelItem mi in curselmodelitem.SelectedItems)
+            foreach (ModelItem mi in currentSelection.SelectedItems)
             {
                 InwOaProperty prop = oState.ObjectFactory(nwEObjectType.eObjectType_nwOaProperty, System.Type.Missing, System.Type.Missing) as InwOaProperty;
                 prop.UserName = param;
@@ -253,7 +253,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
                 // Numbering starts at startInc for the first item, default 1, and increases by one
                 // per item. With startInc 5 and format "{1}{2}", three items get title+5, title+6
                 // and title+7.
-                int autoNumerStart = startInc;
+                int autoNumberStart = startInc;
                 // This iterates the children of the selection as returned by
                 // ModelItemUtils.GetChildren, not the selected items themselves, unlike the first
                 // overload.
@@ -268,15 +268,15 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
 
                     if (t.Item1 < 0)
                     {
-                        InwOaPropertyVec newProp = UpdateProperty(param, string.Format(format, value, title, autoNumerStart, DateTime.Now));
+                        InwOaPropertyVec newProp = UpdateProperty(param, string.Format(format, value, title, autoNumberStart, DateTime.Now));
                         UpsertTab(guiPropNode, TabName, newProp);
                     }
                     else
                     {
-                        InwOaPropertyVec newProp = UpdateProperty(param, string.Format(format, value, title, autoNumerStart, DateTime.Now), t.Item2);
+                        InwOaPropertyVec newProp = UpdateProperty(param, string.Format(format, value, title, autoNumberStart, DateTime.Now), t.Item2);
                         UpsertTab(guiPropNode, TabName, newProp, t.Item1);
                     }
-                    autoNumerStart++;
+                    autoNumberStart++;
                 }
             }
         }
@@ -340,7 +340,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
         /// </summary>
         /// <param name="tabName">Name of the Tab</param>
         /// <returns>Property Names</returns>
-        public IEnumerable<string> GetInfnibimParamsFromSelection(string tabName)
+        public IEnumerable<string> GetInfiniBimParamsFromSelection(string tabName)
         {
             // This is an iterator, so nothing below runs until the caller enumerates the result.
             // The COM state and the selection are read at that moment, not when the method is
@@ -383,15 +383,15 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
         {
             // The vector is built fresh instead of editing the tab in place. Names use o.name when
             // it is set and fall back to the display name otherwise.
-            InwOpState10 m_app = ComApiBridge.State;
-            InwOaPropertyVec schemaVec = m_app.ObjectFactory(nwEObjectType.eObjectType_nwOaPropertyVec) as InwOaPropertyVec;
+            InwOpState10 oState = ComApiBridge.State;
+            InwOaPropertyVec schemaVec = oState.ObjectFactory(nwEObjectType.eObjectType_nwOaPropertyVec) as InwOaPropertyVec;
             int index = findPropertyIndex(key, tab);
 
             if (tab != null)
             {
                 foreach (InwOaProperty o in tab.Properties())
                 {
-                    InwOaProperty oPro = m_app.ObjectFactory(nwEObjectType.eObjectType_nwOaProperty) as InwOaProperty;
+                    InwOaProperty oPro = oState.ObjectFactory(nwEObjectType.eObjectType_nwOaProperty) as InwOaProperty;
                     oPro.UserName = string.IsNullOrEmpty(o.name) ? o.UserName : o.name;
                     // Matching is by display name. Every property with the key as its display name
                     // receives the new value.
@@ -405,7 +405,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
             if (index < 0)
             {
                 // if its a new Parameter
-                InwOaProperty prop = m_app.ObjectFactory(nwEObjectType.eObjectType_nwOaProperty) as InwOaProperty;
+                InwOaProperty prop = oState.ObjectFactory(nwEObjectType.eObjectType_nwOaProperty) as InwOaProperty;
                 prop.UserName = key;
                 prop.value = value;
                 schemaVec.Properties().Add(prop);
@@ -423,15 +423,15 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
         /// <returns>InwOaPropertyVec</returns>
         private InwOaPropertyVec UpdatePropertyByValueObject(string key, object value, InwGUIAttribute tab = null)
         {
-            InwOpState10 m_app = ComApiBridge.State;
-            InwOaPropertyVec schemaVec = m_app.ObjectFactory(nwEObjectType.eObjectType_nwOaPropertyVec) as InwOaPropertyVec;
+            InwOpState10 oState = ComApiBridge.State;
+            InwOaPropertyVec schemaVec = oState.ObjectFactory(nwEObjectType.eObjectType_nwOaPropertyVec) as InwOaPropertyVec;
             int index = findPropertyIndex(key, tab);
 
             if (tab != null)
             {
                 foreach (InwOaProperty o in tab.Properties())
                 {
-                    InwOaProperty oPro = m_app.ObjectFactory(nwEObjectType.eObjectType_nwOaProperty) as InwOaProperty;
+                    InwOaProperty oPro = oState.ObjectFactory(nwEObjectType.eObjectType_nwOaProperty) as InwOaProperty;
 
                     oPro.UserName = string.IsNullOrEmpty(o.name) ? o.UserName : o.name;
                     oPro.value = (o.UserName == key) ? value : o.value;
@@ -442,7 +442,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
             if (index < 0)
             {
                 // if its a new Parameter
-                InwOaProperty prop = m_app.ObjectFactory(nwEObjectType.eObjectType_nwOaProperty) as InwOaProperty;
+                InwOaProperty prop = oState.ObjectFactory(nwEObjectType.eObjectType_nwOaProperty) as InwOaProperty;
                 prop.UserName = key;
                 prop.value = value;
                 schemaVec.Properties().Add(prop);
@@ -492,11 +492,10 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core
                 return;
             }
 
-            var schemaVec1 = properties;
             // The old tab at this user-defined index is removed before the new vector is written
             // at the same index. This keeps one tab under the name instead of two.
             node.RemoveUserDefined(index);
-            node.SetUserDefined(index, tabName, tabName, schemaVec1);
+            node.SetUserDefined(index, tabName, tabName, properties);
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace LANTAVIA.Tests.Navisworks
             var elements = ModelItemUtils.GetSelectedElements();
 
             Assert.Equal(new[] { "Door", "Wall A", "Wall A part", "Wall B" }, elements.Select(x => x.DisplayName).OrderBy(x => x));
-            Assert.Equal(new[] { "Wall A" }, new[] { _model.WallA, _model.HiddenWall, _model.Empty }.FlatenModelItems().Where(x => x.Parent == _model.Layer).Select(x => x.DisplayName));
+            Assert.Equal(new[] { "Wall A" }, new[] { _model.WallA, _model.HiddenWall, _model.Empty }.FlattenModelItems().Where(x => x.Parent == _model.Layer).Select(x => x.DisplayName));
             Assert.Equal(new[] { "Door", "Wall A", "Wall A part", "Wall B" }, new[] { _model.Layer }.GetChildren().Select(x => x.DisplayName).OrderBy(x => x));
         }
 

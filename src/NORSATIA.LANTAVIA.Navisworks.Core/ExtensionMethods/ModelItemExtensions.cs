@@ -16,10 +16,10 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core.ExtensionMethods
         /// </summary>
         public static ModelItem GetModelItem(this string guid)
         {
-            var guids = GetModelItems(new Guid(guid));
-            if (guids == null) return null;
+            var items = GetModelItems(new Guid(guid));
+            if (items == null) return null;
 
-            return guids.FirstOrDefault();
+            return items.FirstOrDefault();
         }
 
         /// <summary>
@@ -162,13 +162,13 @@ namespace NORSATIA.LANTAVIA.Navisworks.Core.ExtensionMethods
                 }
                 if (mItem != null)
                 {
-                    var pc = mItem.PropertyCategories.FindCategoryByDisplayName(property.PropertyTabName);
-                    if (pc != null)
+                    var tab = mItem.PropertyCategories.FindCategoryByDisplayName(property.PropertyTabName);
+                    if (tab != null)
                     {
-                        var dp = pc.Properties.FindPropertyByDisplayName(property.PropertyName);
-                        if (dp != null)
+                        var dataProperty = tab.Properties.FindPropertyByDisplayName(property.PropertyName);
+                        if (dataProperty != null)
                         {
-                            return dp.Value.GetDisplayValue();
+                            return dataProperty.Value.GetDisplayValue();
                         }
                     }
                 }
