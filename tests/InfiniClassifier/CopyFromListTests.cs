@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using NORSATIA.LANTAVIA.Navisworks.Core;
-using NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic;
+using NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic;
 using Tallenex.LANTAVIA.InfiniBim.ClassifierAPI.DTO;
 using Tallenex.LANTAVIA.Pelvodor.Models.Enums;
 using Xunit;

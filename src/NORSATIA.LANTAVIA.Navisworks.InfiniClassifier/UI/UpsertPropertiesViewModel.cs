@@ -1,6 +1,6 @@
 using NORSATIA.LANTAVIA.Navisworks.Core;
 using NORSATIA.LANTAVIA.Navisworks.Core.ExtensionMethods;
-using NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic;
+using NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic;
 using ApplicationInfo = Tallenex.LANTAVIA.AppInfo.ApplicationInfo;
 using Tallenex.LANTAVIA.Pelvodor.Models.DTO;
 using Tallenex.LANTAVIA.Pelvodor.Models.Enums;
@@ -31,7 +31,7 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using Application = Autodesk.Navisworks.Api.Application;
 using Localization = Tallenex.LANTAVIA.Mui.Localization;
-using GenericCommand = NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic.GenericCommand;
+using GenericCommand = NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic.GenericCommand;
 using ProgressBar = Tallenex.LANTAVIA.ProgressBar.Progress;
 
 namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Input;
 
-namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
+namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
 {
     /// <summary>
     /// A command that can always run, known by its name.

@@ -2,7 +2,7 @@ using ApplicationInfo = Tallenex.LANTAVIA.AppInfo.ApplicationInfo;
 using Tallenex.LANTAVIA.InfiniBim.ClassifierAPI;
 using Tallenex.LANTAVIA.InfiniBim.ClassifierAPI.DTO;
 
-namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
+namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
 {
     public class LantaviaClassDtoProvider
     {

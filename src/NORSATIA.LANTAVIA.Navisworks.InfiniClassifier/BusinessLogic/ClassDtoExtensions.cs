@@ -1,7 +1,7 @@
 using Tallenex.LANTAVIA.InfiniBim.ClassifierAPI.DTO;
 using System.Collections.Generic;
 
-namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
+namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
 {
     public static class ClassDtoExtensions
     {

@@ -13,7 +13,7 @@ using ApplicationInfo = Tallenex.LANTAVIA.AppInfo.ApplicationInfo;
 using System.Linq;
 using Tallenex.LANTAVIA.Pelvodor.Models.Enums;
 
-namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
+namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
 {
     /// <summary>
     /// Writes metafield values onto model elements as custom properties and returns the distinct

@@ -14,7 +14,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 
-namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
+namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
 {
     /// <summary>
     /// Fills classification properties on each given model item from a list of entries, writing

@@ -3,7 +3,7 @@ using Tallenex.LANTAVIA.Pelvodor.UI.ViewModels;
 using System;
 using System.Collections.Generic;
 
-namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BuisnessLogic
+namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
 {
     public class LantaviaPropertiesAsPropertyViewModelsProvider
     {
