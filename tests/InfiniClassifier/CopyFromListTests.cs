@@ -37,7 +37,7 @@ namespace LANTAVIA.Tests.InfiniClassifier
                 new ClassDto { FullCode = "22" },
             };
 
-            Assert.Equal(new[] { "21", "21.1", "21.1.a", "21.2", "22" }, classes.FlatenList().Select(x => x.FullCode));
+            Assert.Equal(new[] { "21", "21.1", "21.1.a", "21.2", "22" }, classes.FlattenList().Select(x => x.FullCode));
         }
     }
 }

@@ -8,7 +8,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
         /// <summary>
         /// Depth-first flattening: each class comes before its descendants. A null array throws.
         /// </summary>
-        public static List<ClassDto> FlatenList(this ClassDto[] classes)
+        public static List<ClassDto> FlattenList(this ClassDto[] classes)
         {
             List<ClassDto> result = new List<ClassDto>();
             foreach (ClassDto dto in classes)
@@ -16,7 +16,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
                 result.Add(dto);
                 if (dto.Children is not null)
                 {
-                    result.AddRange(FlatenList(dto.Children));
+                    result.AddRange(FlattenList(dto.Children));
                 }
             }
             return result;

@@ -10,7 +10,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
         /// Filled on first call and never cleared, so later calls reuse the same array without
         /// asking the service again.
         /// </summary>
-        private ClassDto?[]? _cachedClasseDtos;
+        private ClassDto?[]? _cachedClassDtos;
 
         private Api _client { get; set; }
 
@@ -20,19 +20,19 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
         }
         public ClassDto[] Provide()
         {
-            if (_cachedClasseDtos is not null)
-                return _cachedClasseDtos;
+            if (_cachedClassDtos is not null)
+                return _cachedClassDtos;
 
             // The theme decides which pair of arguments the class request uses.
             if (ApplicationInfo.VendorInfoManager.SelectedTheme == "AGA")
             {
-                _cachedClasseDtos = _client.GetClasses(5, 44);
+                _cachedClassDtos = _client.GetClasses(5, 44);
             }
             else
             {
-                _cachedClasseDtos = _client.GetClasses(14, 43);
+                _cachedClassDtos = _client.GetClasses(14, 43);
             }
-            return _cachedClasseDtos;
+            return _cachedClassDtos;
         }
     }
 

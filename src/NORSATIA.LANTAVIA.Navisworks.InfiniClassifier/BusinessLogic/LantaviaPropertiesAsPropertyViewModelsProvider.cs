@@ -22,10 +22,10 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
             List<PropertyViewModel> result = new List<PropertyViewModel>();
             try
             {
-                var classeDtos = _lantaviaClassDtoProvider.Provide();
-                if (classeDtos != null && classeDtos.Length > 0)
+                var classDtos = _lantaviaClassDtoProvider.Provide();
+                if (classDtos != null && classDtos.Length > 0)
                 {
-                    foreach (var classDto in classeDtos)
+                    foreach (var classDto in classDtos)
                     {
                         var propertyViewModel = new PropertyViewModel()
                         {
@@ -55,7 +55,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
         /// Adds each descendant both to the returned child list and to the shared flat list; an
         /// exception stops the rest of this level but keeps what was already added.
         /// </summary>
-        private List<PropertyViewModel> CollectChildren(PropertyViewModel parent, Tallenex.LANTAVIA.InfiniBim.ClassifierAPI.DTO.ClassDto[] childrenParametersDto, List<PropertyViewModel> flatenedPropertyViewModels)
+        private List<PropertyViewModel> CollectChildren(PropertyViewModel parent, Tallenex.LANTAVIA.InfiniBim.ClassifierAPI.DTO.ClassDto[] childrenParametersDto, List<PropertyViewModel> flattenedPropertyViewModels)
         {
             List<PropertyViewModel> result = new List<PropertyViewModel>();
             try
@@ -70,10 +70,10 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
                         Parent = parent
                     };
                     result.Add(propertyViewModel);
-                    flatenedPropertyViewModels.Add(propertyViewModel);
+                    flattenedPropertyViewModels.Add(propertyViewModel);
                     if (childDto.Children is not null && childDto.Children.Length != 0)
                     {
-                        propertyViewModel.Children = CollectChildren(propertyViewModel, childDto.Children, flatenedPropertyViewModels);
+                        propertyViewModel.Children = CollectChildren(propertyViewModel, childDto.Children, flattenedPropertyViewModels);
                     }
                 }
             }

@@ -146,7 +146,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                 OnPropertyChanged();
 
                 // Changing the classifier reloads Tables, but SelectedTable is left as it was; the
-                // caller has to pick a table from the new list, as LoadApiClassifieresAndTables
+                // caller has to pick a table from the new list, as LoadApiClassifiersAndTables
                 // does.
                 Tables = _api.GetTables(_selectedClassifier)?.ToList();
             }
@@ -179,7 +179,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                     Classes = _api.GetClasses(_selectedTable)?.ToList();
                     // The class tree is flattened, so the filter matches children as well as
                     // roots. A matching child shows up even when its parent does not match.
-                    FilteredClasses = new ListCollectionView(Classes.ToArray().FlatenList());
+                    FilteredClasses = new ListCollectionView(Classes.ToArray().FlattenList());
                     // A class matches when the filter text is contained in its title, full code,
                     // description or synonyms, ignoring case. A null field counts as no match, and
                     // an empty filter matches every class.
@@ -234,7 +234,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                 OnPropertyChanged();
                 // Picking a segment reloads the classifiers and tables, which in turn picks a
                 // classifier and a table. Setting it to null leaves the old lists in place.
-                if (_selectedSegment != null) LoadApiClassifieresAndTables();
+                if (_selectedSegment != null) LoadApiClassifiersAndTables();
             }
         }
 
@@ -513,7 +513,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
         }
 
         /// <summary>
-        /// Writes the current choices so LoadSegmentsForUser and LoadApiClassifieresAndTables can
+        /// Writes the current choices so LoadSegmentsForUser and LoadApiClassifiersAndTables can
         /// select them again on the next connect. A null choice keeps its previously saved value.
         /// </summary>
         private void SaveLantaviaUiConfig()
@@ -985,7 +985,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
             else if (AvailableSegments != null) SelectedSegment = AvailableSegments?.FirstOrDefault();
         }
 
-        private void LoadApiClassifieresAndTables()
+        private void LoadApiClassifiersAndTables()
         {
             if (_api != null)
             {
