@@ -58,7 +58,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
                     {
                         // Properties are gathered per element so each element gets one write call;
                         // an element with no values gets no write.
-                        var itemMfs = new List<PropertyDto>();
+                        var itemMetafields = new List<PropertyDto>();
 
                         foreach (var metaFieldEntryViewModel in metafieldsItems)
                         {
@@ -66,11 +66,11 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
                             // still get written.
                             try
                             {
-                                var newmeta = SetCustomValue(item, metaFieldEntryViewModel);
+                                var newMetafields = SetCustomValue(item, metaFieldEntryViewModel);
 
-                                if (newmeta != null)
+                                if (newMetafields != null)
                                 {
-                                    itemMfs.AddRange(newmeta);
+                                    itemMetafields.AddRange(newMetafields);
                                 }
                             }
                             catch (Exception e)
@@ -78,10 +78,10 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
 
                             }
                         }
-                        if (!itemMfs.IsNullOrEmptyIList())
+                        if (!itemMetafields.IsNullOrEmptyIList())
                         {
-                            _propertyApi.SetPropertiesByValueObject(item, itemMfs);
-                            result.AddRange(itemMfs);
+                            _propertyApi.SetPropertiesByValueObject(item, itemMetafields);
+                            result.AddRange(itemMetafields);
                         }
 
                         if (maxval != -1)
