@@ -1,4 +1,4 @@
-// Stand-in for Prism's event aggregator (see README): the members that 005 and 009 call. Each
+// Stand-in for Prism's event aggregator (see README): the members that Pelvodor.UI and the plug-in call. Each
 // event type has one instance per aggregator; Publish calls the subscribers in the order they
 // subscribed, on the publisher's thread.
 using System;

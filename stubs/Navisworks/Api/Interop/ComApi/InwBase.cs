@@ -1,5 +1,5 @@
 // Stand-in for the Navisworks host (see README): the COM types that the interface declarations
-// kept in 008 extend or name.
+// kept in Navisworks.Core extend or name.
 using System.Collections;
 using System.Runtime.InteropServices;
 
