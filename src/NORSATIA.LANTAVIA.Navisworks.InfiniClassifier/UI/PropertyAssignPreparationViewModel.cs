@@ -45,7 +45,7 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
             set
             {
                 SetProperty(ref _valuePattern, value);
-                OnPropertyChanged(nameof(FormatedFullCode));
+                OnPropertyChanged(nameof(FormattedFullCode));
             }
         }
 
@@ -55,14 +55,14 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
             set
             {
                 SetProperty(ref _autoNumberStart, value);
-                OnPropertyChanged(nameof(FormatedFullCode));
+                OnPropertyChanged(nameof(FormattedFullCode));
             }
         }
 
         /// <summary>
         /// The value the pattern gives for the selected class, as it is written to the first item.
         /// </summary>
-        public string FormatedFullCode
+        public string FormattedFullCode
         {
             get
             {

@@ -68,8 +68,8 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
         private List<TableDto> _tables;
         private SegmentDto _selectedSegment;
         private List<SegmentDto> _availableSegments;
-        private PropertyAssignPreparationViewModel _propertyVm1;
-        private PropertyAssignPreparationViewModel _propertyVm2;
+        private PropertyAssignPreparationViewModel _codePropertyVm;
+        private PropertyAssignPreparationViewModel _titlePropertyVm;
         private LantaviaPropertiesAsPropertyViewModelsProvider _lantaviaPropertiesAsPropertyViewModelsProvider;
         private AutofillAndCopyViewModel _autofillAndCopyVm;
         private AutofillAndCopyValueAssigner _autofillAndCopyValueAssigner;
@@ -219,8 +219,8 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                 OnPropertyChanged();
                 // The formatted code in both property panels depends on the selected class, so
                 // they are told to refresh it.
-                PropertyVm1?.OnPropertyChanged("FormatedFullCode");
-                PropertyVm2?.OnPropertyChanged("FormatedFullCode");
+                CodePropertyVm?.OnPropertyChanged("FormattedFullCode");
+                TitlePropertyVm?.OnPropertyChanged("FormattedFullCode");
                 MetafieldsVM?.ClassChanged(_selectedClass);
             }
         }
@@ -259,22 +259,22 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
             }
         }
 
-        public PropertyAssignPreparationViewModel PropertyVm1
+        public PropertyAssignPreparationViewModel CodePropertyVm
         {
-            get { return _propertyVm1; }
+            get { return _codePropertyVm; }
             set
             {
-                _propertyVm1 = value;
+                _codePropertyVm = value;
                 OnPropertyChanged();
             }
         }
 
-        public PropertyAssignPreparationViewModel PropertyVm2
+        public PropertyAssignPreparationViewModel TitlePropertyVm
         {
-            get { return _propertyVm2; }
+            get { return _titlePropertyVm; }
             set
             {
-                _propertyVm2 = value;
+                _titlePropertyVm = value;
                 OnPropertyChanged();
             }
         }
@@ -323,8 +323,8 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
 
             // The two panels share the property API. The only difference is the "{0}" or "{1}"
             // pattern passed in.
-            PropertyVm1 = new PropertyAssignPreparationViewModel(this, _propertyApi, "{0}");
-            PropertyVm2 = new PropertyAssignPreparationViewModel(this, _propertyApi, "{1}");
+            CodePropertyVm = new PropertyAssignPreparationViewModel(this, _propertyApi, "{0}");
+            TitlePropertyVm = new PropertyAssignPreparationViewModel(this, _propertyApi, "{1}");
             
             AutofillAndCopyVm = new AutofillAndCopyViewModel(_eventAggregator, new AutofillAndCopyRepositoryFactory().Construct(_eventAggregator));
 
@@ -353,8 +353,8 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
         private bool CanExecuteSetProperties(object obj)
         {
             bool result = SelectedClass != null &&
-                PropertyVm1?.HasErrors != true &&
-                PropertyVm2?.HasErrors != true;
+                CodePropertyVm?.HasErrors != true &&
+                TitlePropertyVm?.HasErrors != true;
 
             if (result && AutofillAndCopyVm != null)
             {
@@ -429,13 +429,13 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                 List<PropertyDto> properties = new List<PropertyDto>();
                 // A panel with a blank property name adds nothing. If both are blank, only
                 // autofill and metafields can write anything.
-                if (!string.IsNullOrWhiteSpace(PropertyVm1?.PropertyName))
+                if (!string.IsNullOrWhiteSpace(CodePropertyVm?.PropertyName))
                 {
-                    properties.Add(new PropertyDto(ApplicationInfo.VendorInfoManager.GetAppNamePelvodor(), PropertyVm1.PropertyName, SelectedClass.Title, SelectedClass.FullCode, PropertyVm1.ValuePattern, PropertyVm1.AutoNumberStart));
+                    properties.Add(new PropertyDto(ApplicationInfo.VendorInfoManager.GetAppNamePelvodor(), CodePropertyVm.PropertyName, SelectedClass.Title, SelectedClass.FullCode, CodePropertyVm.ValuePattern, CodePropertyVm.AutoNumberStart));
                 }
-                if (!string.IsNullOrWhiteSpace(PropertyVm2?.PropertyName))
+                if (!string.IsNullOrWhiteSpace(TitlePropertyVm?.PropertyName))
                 {
-                    properties.Add(new PropertyDto(ApplicationInfo.VendorInfoManager.GetAppNamePelvodor(), PropertyVm2.PropertyName, SelectedClass.Title, SelectedClass.FullCode, PropertyVm2.ValuePattern, PropertyVm2.AutoNumberStart));
+                    properties.Add(new PropertyDto(ApplicationInfo.VendorInfoManager.GetAppNamePelvodor(), TitlePropertyVm.PropertyName, SelectedClass.Title, SelectedClass.FullCode, TitlePropertyVm.ValuePattern, TitlePropertyVm.AutoNumberStart));
                 }
 
                 ProgressBar.Show(Localization.GetString("messageProcessingData", "Processing data..."), true);
@@ -447,8 +447,8 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                     // and dropdowns know about it.
                     foreach (var property in properties)
                     {
-                        PropertyVm1.AddInfiniBimPropertiesForSelection(new List<string>() { property.PropertyName });
-                        PropertyVm2.AddInfiniBimPropertiesForSelection(new List<string>() { property.PropertyName });
+                        CodePropertyVm.AddInfiniBimPropertiesForSelection(new List<string>() { property.PropertyName });
+                        TitlePropertyVm.AddInfiniBimPropertiesForSelection(new List<string>() { property.PropertyName });
                     }
 
                     // The message is shown here only when no later step is going to show its own.
@@ -472,8 +472,8 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                         {
                             foreach (var metafield in autofillAndAssignAssignedProperties)
                             {
-                                PropertyVm1.AddInfiniBimPropertiesForSelection(new List<string>() { metafield.PropertyName });
-                                PropertyVm2.AddInfiniBimPropertiesForSelection(new List<string>() { metafield.PropertyName });
+                                CodePropertyVm.AddInfiniBimPropertiesForSelection(new List<string>() { metafield.PropertyName });
+                                TitlePropertyVm.AddInfiniBimPropertiesForSelection(new List<string>() { metafield.PropertyName });
                             }
                         }
                         // When metafields will follow, the completion message is left to that step
@@ -495,8 +495,8 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                     {
                         foreach (var metafield in metafieldAssignedProperties)
                         {
-                            PropertyVm1.AddInfiniBimPropertiesForSelection(new List<string>() { metafield.PropertyName });
-                            PropertyVm2.AddInfiniBimPropertiesForSelection(new List<string>() { metafield.PropertyName });
+                            CodePropertyVm.AddInfiniBimPropertiesForSelection(new List<string>() { metafield.PropertyName });
+                            TitlePropertyVm.AddInfiniBimPropertiesForSelection(new List<string>() { metafield.PropertyName });
                         }
                     }
 
@@ -604,8 +604,8 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                         var pelvodorPropNames = _propertyApi.GetAlreadyAssignedLANTAVIAParams(ApplicationInfo.VendorInfoManager.GetAppNamePelvodor());
 
                         // Both panels are given the same list instance.
-                        PropertyVm1.InfiniBimProperties = pelvodorPropNames;
-                        PropertyVm2.InfiniBimProperties = pelvodorPropNames;
+                        CodePropertyVm.InfiniBimProperties = pelvodorPropNames;
+                        TitlePropertyVm.InfiniBimProperties = pelvodorPropNames;
                     }
                 }
             }
@@ -715,45 +715,45 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
         {
             try
             {
-                if (!string.IsNullOrWhiteSpace(PropertyVm1?.PropertyName))
+                if (!string.IsNullOrWhiteSpace(CodePropertyVm?.PropertyName))
                 {
-                    if (!string.IsNullOrWhiteSpace(PropertyVm2?.PropertyName) && PropertyVm1.PropertyName == PropertyVm2.PropertyName)
+                    if (!string.IsNullOrWhiteSpace(TitlePropertyVm?.PropertyName) && CodePropertyVm.PropertyName == TitlePropertyVm.PropertyName)
                     {
-                        PropertyVm1.AddErrorValidationForSelectedProperty();
-                        PropertyVm2.AddErrorValidationForSelectedProperty();
+                        CodePropertyVm.AddErrorValidationForSelectedProperty();
+                        TitlePropertyVm.AddErrorValidationForSelectedProperty();
                     }
                 }
 
                 // The panels are checked against autofill even when autofill is switched off.
-                if (!string.IsNullOrWhiteSpace(PropertyVm1?.PropertyName))
+                if (!string.IsNullOrWhiteSpace(CodePropertyVm?.PropertyName))
                 {
-                    if (AutofillAndCopyVm.AnySelectedPropertySame(new List<string>() { PropertyVm1?.PropertyName }))
+                    if (AutofillAndCopyVm.AnySelectedPropertySame(new List<string>() { CodePropertyVm?.PropertyName }))
                     {
-                        PropertyVm1.AddErrorValidationForSelectedProperty();
+                        CodePropertyVm.AddErrorValidationForSelectedProperty();
                     }
                 }
 
-                if (!string.IsNullOrWhiteSpace(PropertyVm2?.PropertyName))
+                if (!string.IsNullOrWhiteSpace(TitlePropertyVm?.PropertyName))
                 {
-                    if (AutofillAndCopyVm.AnySelectedPropertySame(new List<string>() { PropertyVm2?.PropertyName }))
+                    if (AutofillAndCopyVm.AnySelectedPropertySame(new List<string>() { TitlePropertyVm?.PropertyName }))
                     {
-                        PropertyVm2.AddErrorValidationForSelectedProperty();
+                        TitlePropertyVm.AddErrorValidationForSelectedProperty();
                     }
                 }
 
-                if (!string.IsNullOrWhiteSpace(PropertyVm1?.PropertyName))
+                if (!string.IsNullOrWhiteSpace(CodePropertyVm?.PropertyName))
                 {
-                    if (MetafieldsVM.AnySelectedPropertySame(new List<string>() { PropertyVm1?.PropertyName }))
+                    if (MetafieldsVM.AnySelectedPropertySame(new List<string>() { CodePropertyVm?.PropertyName }))
                     {
-                        PropertyVm1.AddErrorValidationForSelectedProperty();
+                        CodePropertyVm.AddErrorValidationForSelectedProperty();
                     }
                 }
 
-                if (!string.IsNullOrWhiteSpace(PropertyVm2?.PropertyName))
+                if (!string.IsNullOrWhiteSpace(TitlePropertyVm?.PropertyName))
                 {
-                    if (MetafieldsVM.AnySelectedPropertySame(new List<string>() { PropertyVm2?.PropertyName }))
+                    if (MetafieldsVM.AnySelectedPropertySame(new List<string>() { TitlePropertyVm?.PropertyName }))
                     {
-                        PropertyVm2.AddErrorValidationForSelectedProperty();
+                        TitlePropertyVm.AddErrorValidationForSelectedProperty();
                     }
                 }
 
@@ -784,17 +784,17 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
             // A name whose source is Dummy counts as unset and is never reported as a duplicate.
             if (!string.IsNullOrWhiteSpace(obj?.SelectedProperty?.Name) && obj.SelectedProperty.PropertySource != PropertySourceType.Dummy)
             {
-                if (!string.IsNullOrWhiteSpace(PropertyVm1?.PropertyName))
+                if (!string.IsNullOrWhiteSpace(CodePropertyVm?.PropertyName))
                 {
-                    if (obj.SelectedProperty.Name == PropertyVm1?.PropertyName)
+                    if (obj.SelectedProperty.Name == CodePropertyVm?.PropertyName)
                     {
                         obj.AddErrorValidationForSelectedProperty();
                     }
                 }
 
-                if (!string.IsNullOrWhiteSpace(PropertyVm2?.PropertyName))
+                if (!string.IsNullOrWhiteSpace(TitlePropertyVm?.PropertyName))
                 {
-                    if (obj.SelectedProperty.Name == PropertyVm2?.PropertyName)
+                    if (obj.SelectedProperty.Name == TitlePropertyVm?.PropertyName)
                     {
                         obj.AddErrorValidationForSelectedProperty();
                     }
@@ -822,17 +822,17 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
         {
             if (!string.IsNullOrWhiteSpace(obj?.SelectedProperty?.Name) && obj.SelectedProperty.PropertySource != PropertySourceType.Dummy && obj.WriteMetafield)
             {
-                if (!string.IsNullOrWhiteSpace(PropertyVm1?.PropertyName))
+                if (!string.IsNullOrWhiteSpace(CodePropertyVm?.PropertyName))
                 {
-                    if (obj.SelectedProperty.Name == PropertyVm1?.PropertyName)
+                    if (obj.SelectedProperty.Name == CodePropertyVm?.PropertyName)
                     {
                         obj.AddErrorValidationForSelectedProperty();
                     }
                 }
 
-                if (!string.IsNullOrWhiteSpace(PropertyVm2?.PropertyName))
+                if (!string.IsNullOrWhiteSpace(TitlePropertyVm?.PropertyName))
                 {
-                    if (obj.SelectedProperty.Name == PropertyVm2?.PropertyName)
+                    if (obj.SelectedProperty.Name == TitlePropertyVm?.PropertyName)
                     {
                         obj.AddErrorValidationForSelectedProperty();
                     }
@@ -900,17 +900,17 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                     }
 
 
-                    if (!string.IsNullOrWhiteSpace(PropertyVm1?.PropertyName))
+                    if (!string.IsNullOrWhiteSpace(CodePropertyVm?.PropertyName))
                     {
-                        if (obj.SelectedPropertyAdditional.Name == PropertyVm1?.PropertyName)
+                        if (obj.SelectedPropertyAdditional.Name == CodePropertyVm?.PropertyName)
                         {
                             obj.AddErrorValidationForSelectedPropertyAdditional();
                         }
                     }
 
-                    if (!string.IsNullOrWhiteSpace(PropertyVm2?.PropertyName))
+                    if (!string.IsNullOrWhiteSpace(TitlePropertyVm?.PropertyName))
                     {
-                        if (obj.SelectedPropertyAdditional.Name == PropertyVm2?.PropertyName)
+                        if (obj.SelectedPropertyAdditional.Name == TitlePropertyVm?.PropertyName)
                         {
                             obj.AddErrorValidationForSelectedPropertyAdditional();
                         }
@@ -968,8 +968,8 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
         /// </summary>
         private void CleanDuplicateSelectedPropertyErrors()
         {
-            PropertyVm1?.RemoveErrorValidationForSelectedProperty();
-            PropertyVm2?.RemoveErrorValidationForSelectedProperty();
+            CodePropertyVm?.RemoveErrorValidationForSelectedProperty();
+            TitlePropertyVm?.RemoveErrorValidationForSelectedProperty();
             AutofillAndCopyVm?.RemoveErrorValidationForSelectedProperty();
             MetafieldsVM?.RemoveErrorValidationForSelectedProperty();
             MetafieldsVM?.RemoveErrorValidationForSelectedPropertyAdditional();
@@ -1001,10 +1001,10 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.UI
                 else SelectedTable = Tables?.FirstOrDefault();
 
                 // Both panels get the connected client only once a segment has been loaded.
-                PropertyVm1.IsConnected = true;
-                PropertyVm2.IsConnected = true;
-                PropertyVm1.Client = _api;
-                PropertyVm2.Client = _api;
+                CodePropertyVm.IsConnected = true;
+                TitlePropertyVm.IsConnected = true;
+                CodePropertyVm.Client = _api;
+                TitlePropertyVm.Client = _api;
             }
         }
 
