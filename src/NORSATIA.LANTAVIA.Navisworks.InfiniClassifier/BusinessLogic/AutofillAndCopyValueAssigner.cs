@@ -66,10 +66,10 @@ namespace NORSATIA.LANTAVIA.Navisworks.InfiniClassifier.BusinessLogic
                                 switch (entry.AssignmentType)
                                 {
                                     case PropertyAssignmentType.AutoFillValue:
-                                        PropertyDto? propCasted = SetCustomValue(item, entry, selectedClassifier, selectedTable);
-                                        if (propCasted != null)
+                                        PropertyDto? customProperty = SetCustomValue(item, entry, selectedClassifier, selectedTable);
+                                        if (customProperty != null)
                                         {
-                                            parameters.Add(propCasted);
+                                            parameters.Add(customProperty);
                                         }
                                         break;
                                     case PropertyAssignmentType.CopyValue:
